@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public abstract class Item : ScriptableObject {
+
+    public Sprite icon;
+    public new string name = "New Item";
+}
