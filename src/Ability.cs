@@ -11,6 +11,8 @@ public abstract partial class Ability : ScriptableObject
 
     public float AbilityCooldown = 1f;
 
+    public abstract void Initialize(GameObject obj);
+
     public abstract void TriggerAbility(int btn);
 
     public abstract void TriggerAbility_NoBtn();

@@ -9,6 +9,8 @@ public partial class AbilityUiController : MonoBehaviour
     bool isOptionsOpen = false;
 
     public RectTransform rec;
+    public GameObject AbilityOptions;
+    public GameObject[] OptionsBtn;
 
     Ability_BtnScript cur_Btn;
 
@@ -97,7 +99,7 @@ public partial class AbilityUiController : MonoBehaviour
                 if (ThePlayerRef.Books >= AbilityList[i].BookCost)
                 {
                     ThePlayerRef.Books -= AbilityList[i].BookCost;
-                    HeroRef.CallCmdChangeAbili(1, i);
+                    HeroRef.CmdChangeAbili(1, i);
                     Btn_1.Initialize(AbilityList[i], HeroRef.gameObject, 1);
 
                     isOptionsOpen = false;
@@ -123,7 +125,7 @@ public partial class AbilityUiController : MonoBehaviour
                 if (ThePlayerRef.Books >= AbilityList[i].BookCost)
                 {
                     ThePlayerRef.Books -= AbilityList[i].BookCost;
-                    HeroRef.CallCmdChangeAbili(2, i);
+                    HeroRef.CmdChangeAbili(2, i);
                     Btn_2.Initialize(AbilityList[i], HeroRef.gameObject, 2);
 
                     isOptionsOpen = false;
@@ -149,7 +151,7 @@ public partial class AbilityUiController : MonoBehaviour
                 if (ThePlayerRef.Books >= AbilityList[i].BookCost)
                 {
                     ThePlayerRef.Books -= AbilityList[i].BookCost;
-                    HeroRef.CallCmdChangeAbili(3, i);
+                    HeroRef.CmdChangeAbili(3, i);
                     Btn_3.Initialize(AbilityList[i], HeroRef.gameObject, 3);
 
                     isOptionsOpen = false;

@@ -14,6 +14,7 @@ public partial class Ability_BtnScript : MonoBehaviour
 
     //Ability varibles
     public Ability ability;
+    public GameObject holder;
     
 
     

@@ -13,6 +13,7 @@ public partial class Ability_Rage : Ability
     public int AttackSpeedModifier;
     public int ManaCost;
     public float Duration;
+    public GameObject HandsParticleEffect;
 
     public override void Initialize(GameObject obj)
     {

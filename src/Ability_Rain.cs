@@ -16,6 +16,8 @@ public partial class Ability_Rain : Ability
     public bool isHealing;
     public bool hasCastingTime;
     public float CastingTime;
+    public GameObject Rain;
+    public GameObject castingPs;
 
 
     public override void Initialize(GameObject obj)

@@ -14,6 +14,9 @@ public partial class Ability_Summon : Ability
     public float CastingTime;
     public float RepeatTime;
     public int LifeDrain;
+    public GameObject SummoneUnit;
+    public GameObject SummonPs;
+    public GameObject castingPs;
 
 
 

@@ -21,6 +21,8 @@ public partial class Ability_Swipe : Ability
     
     public float Angle;
     public float TimeToSwipe;
+    public GameObject SwipeGo;
+    public GameObject castingPs;
 
 
 

@@ -24,6 +24,11 @@ public partial class BaseSpawner : NetworkBehaviour {
     public Transform areaSelector;
     public Transform Spawner;
     public TestColider TestColi;
+    public Vector3[] Areas;
+    public GameObject Hero;
+    public GameObject[] UnitPrefabs;
+    public Color ColorTeam;
+    public GameObject BaseUI;
 
     //variables for units
     public bool ProducingUnits;
@@ -86,7 +91,7 @@ public partial class BaseSpawner : NetworkBehaviour {
     void SpawnHero() {
         GameObject Heros = Instantiate(Hero, HeroSpawn.position, this.transform.rotation);
         NetworkServer.SpawnWithClientAuthority(Heros, playerRef.connectionToClient);
-        Heros.GetComponent<Health>().CallCmdChangeTeam(Team,ColorTeam);
+        Heros.GetComponent<Health>().CmdChangeTeam(Team,ColorTeam);
     }
 
     void SpawnUnit() {//make Unit at spawner position
@@ -104,9 +109,9 @@ public partial class BaseSpawner : NetworkBehaviour {
                 GameObject Unit = Instantiate(UnitPrefabs[UnitLvl], Spawner.position, this.transform.rotation);
                 NetworkServer.SpawnWithClientAuthority(Unit, playerRef.connectionToClient);
                 Health HealthRef = Unit.GetComponent<Health>();
-                HealthRef.CallCmdChangeTeam(Team, ColorTeam);
+                HealthRef.CmdChangeTeam(Team, ColorTeam);
                 Unit unitRef = Unit.GetComponent<Unit>();
-                unitRef.CallCmdUpgraded(ArmorUpgSpawner, DmgUpgSpawner);
+                unitRef.CmdUpgraded(ArmorUpgSpawner, DmgUpgSpawner);
             }
         }
     }

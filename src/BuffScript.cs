@@ -17,6 +17,8 @@ public class Ability_Target : Ability
     public bool hasHitEffect;
     public bool hasCastingTime;
     public float CastingTime;
+    public GameObject projectile;
+    public GameObject castingPs;
 
     public override void Initialize(GameObject obj)
     {
@@ -201,7 +203,7 @@ public class Buff_Ability : NetworkBehaviour
                     AbiBtn3 = GameObject.FindGameObjectWithTag("Ability_3").GetComponent<Ability_BtnScript>();
                 }
             }
-            CallCmdBuffSpell();
+            CmdBuffSpell();
             HeroRef.UseMana(manaCost);
         }
     }
@@ -211,7 +213,7 @@ public class Buff_Ability : NetworkBehaviour
         HeroRef.SpellOne.Initialize(HeroRef.gameObject);
         abiMemory = HeroRef.SpellOne;
         WhatTeamStart();
-        CallCmdSpellOne();
+        CmdSpellOne();
     }
 
     void SpellTwo()
@@ -219,7 +221,7 @@ public class Buff_Ability : NetworkBehaviour
         HeroRef.SpellTwo.Initialize(HeroRef.gameObject);
         abiMemory = HeroRef.SpellTwo;
         WhatTeamStart();
-        CallCmdSpellTwo();
+        CmdSpellTwo();
     }
 
     void SpellThree()
@@ -227,7 +229,7 @@ public class Buff_Ability : NetworkBehaviour
         HeroRef.SpellThree.Initialize(HeroRef.gameObject);
         abiMemory = HeroRef.SpellThree;
         WhatTeamStart();
-        CallCmdSpellThree();
+        CmdSpellThree();
     }
 
     #region ServerUse
@@ -267,7 +269,7 @@ public class Buff_Ability : NetworkBehaviour
     IEnumerator SpellTheBuff()
     {
         Debug.Log("SpellTheBuff");
-        UnitRef.CallCmdStopCasting(false);
+        UnitRef.CmdStopCasting(false);
 
         Buff();
 
@@ -291,7 +293,7 @@ public class Buff_Ability : NetworkBehaviour
                     Health HealthRef = gaho.GetComponent<Health>();
                     if (HealthRef != null && HealthRef.TeamH == TeamBuffAbi && !HealthRef.isBuilding)
                     {
-                        HealthRef.CallRpcBuff_Health(regAmModifier, regTiModifier);
+                        HealthRef.RpcBuff_Health(regAmModifier, regTiModifier);
                         EffectedHealths.Add(HealthRef);
                     }
                 }
@@ -305,7 +307,7 @@ public class Buff_Ability : NetworkBehaviour
                     Unit UnitRefb = gao.GetComponent<Unit>();
                     if (UnitRefb != null && UnitRefb.TeamU == TeamBuffAbi)
                     {
-                        UnitRefb.CallRpcBuff_Unit(dmgModifier, atkSpdModifier);
+                        UnitRefb.RpcBuff_Unit(dmgModifier, atkSpdModifier);
                         EffectedUnits.Add(UnitRefb);
                     }
                 }
@@ -328,7 +330,7 @@ public class Buff_Ability : NetworkBehaviour
                 {
                     if (heapp != null)
                     {
-                        heapp.CallRpcDEBuff_Health(regAmModifier, regTiModifier);
+                        heapp.RpcDEBuff_Health(regAmModifier, regTiModifier);
                     }
                 }
                 break;
@@ -339,7 +341,7 @@ public class Buff_Ability : NetworkBehaviour
                 {
                     if (UnitRef != null)
                     {
-                        UnitRef.CallRpcDeBuff_Unit(dmgModifier, atkSpdModifier);
+                        UnitRef.RpcDeBuff_Unit(dmgModifier, atkSpdModifier);
                     }
                 }
                 break;

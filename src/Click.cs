@@ -38,6 +38,15 @@ public partial class Click : NetworkBehaviour
     public int TeamClick;
     public UI_selection ui_selectionRef;
     public MiniMap miniMapRef;
+    public List<GameObject> selectedObject = new List<GameObject>();
+    public List<GameObject> selectableObjects = new List<GameObject>();
+    public List<GameObject> EnemyObjects = new List<GameObject>();
+    public GameObject myHeroClick;
+    public GameObject AoeLight;
+    public GameObject clickGO;
+    public Vector3 total;
+    public Vector3 mousePos1;
+    public Vector3 mousePos2;
 
 
     GraphicRaycaster _graphicRaycaster;
@@ -168,7 +177,7 @@ public partial class Click : NetworkBehaviour
                                         if (unit != null)
                                         {
                                             Vector3 individualOffSet = unit.transform.position - offset;
-                                            unit.GetComponent<Unit>().CallCmdAttackMoveOrder(hit2.point + individualOffSet);
+                                            unit.GetComponent<Unit>().CmdAttackMoveOrder(hit2.point + individualOffSet);
                                             unit.GetComponent<Unit>().atkOrdPos = hit2.point + individualOffSet;
                                             total = Vector3.zero;
                                         }
@@ -182,7 +191,7 @@ public partial class Click : NetworkBehaviour
                                         {
                                             Vector3 individualOffSet = unit.transform.position - offset;
 
-                                            unit.GetComponent<Unit>().CallCmdMoveOrder(hit2.point + individualOffSet);
+                                            unit.GetComponent<Unit>().CmdMoveOrder(hit2.point + individualOffSet);
                                             unit.GetComponent<Unit>().movOrdPos = hit2.point + individualOffSet;
                                             total = Vector3.zero;
                                         }
@@ -203,7 +212,7 @@ public partial class Click : NetworkBehaviour
                                 {
                                     if (unit != null)
                                     {
-                                        unit.GetComponent<Unit>().CallCmdAttackOrder(TheHealthbar.gameObject);
+                                        unit.GetComponent<Unit>().CmdAttackOrder(TheHealthbar.gameObject);
                                     }
                                 }
                             }
@@ -627,7 +636,7 @@ public partial class Click : NetworkBehaviour
                 {
                     Vector3 individualOffSet = unit.transform.position - offset;
 
-                    unit.GetComponent<Unit>().CallCmdMoveOrder(pos + individualOffSet);
+                    unit.GetComponent<Unit>().CmdMoveOrder(pos + individualOffSet);
                     unit.GetComponent<Unit>().movOrdPos = pos + individualOffSet;
                     total = Vector3.zero;
                 }
@@ -655,7 +664,7 @@ public partial class Click : NetworkBehaviour
                 {
                     Vector3 individualOffSet = unit.transform.position - offset;
 
-                    unit.GetComponent<Unit>().CallCmdAttackMoveOrder(pos + individualOffSet);
+                    unit.GetComponent<Unit>().CmdAttackMoveOrder(pos + individualOffSet);
                     unit.GetComponent<Unit>().atkOrdPos = pos + individualOffSet;
                     total = Vector3.zero;
                 }

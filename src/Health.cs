@@ -58,6 +58,14 @@ public partial class Health : NetworkBehaviour
     public Image damage_bar;
 
     public Light UnitLight;
+    public GameObject healthBarGO;
+    public GameObject PopupText;
+    public GameObject GroundBuffHealth;
+    public GameObject ZombieGO;
+    public Color UnitColor;
+    public Color fullColor;
+    public Color midColor;
+    public Color lowColor;
 
     private AudioSource audioSource;
     public AudioClip[] hitSound;

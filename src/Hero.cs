@@ -22,6 +22,8 @@ public partial class Hero : NetworkBehaviour
     public Ability SpellThree;
 
     public Transform[] Casting_Hands;
+    public GameObject DingEffect;
+    public GameObject Casting_Ps;
 
     public Stat manaRegenTime;
     public Stat manaRegenAmount;
@@ -139,7 +141,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -155,7 +157,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -170,7 +172,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -185,7 +187,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -200,7 +202,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -215,7 +217,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -230,7 +232,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -245,7 +247,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallRpcTakeHeal(50);
+                healthHero.RpcTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 
@@ -260,7 +262,7 @@ public partial class Hero : NetworkBehaviour
                 RequierdXP += 20;
 
                 healthHero.max_health += 50;
-                healthHero.CallCmdTakeHeal(50);
+                healthHero.CmdTakeHeal(50);
                 max_Mana += 10;
                 Cur_Mana += 10;
 

@@ -25,6 +25,11 @@ public partial class LobbySimple : MonoBehaviour {
 
 	public Image[] UI_rdyColor;
 	public Button[] UI_rdyBtn;
+	public GameObject ChooseRaceOption;
+	public GameObject[] UI_player;
+	public GameObject[] UI_btnRace;
+	public Color ReadyColor;
+	public Color WaitColor;
 
 	/// <summary>
 	/// One ready flag per slot: index 0 for team 1 up to index 3 for team 4.

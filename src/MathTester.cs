@@ -9,6 +9,8 @@ public partial class MathTester : MonoBehaviour {
     public Transform Spawner;
 
     public Transform AreaMiddle;
+    public Vector3[] Areas;
+    public GameObject Unit;
 
     public float rangeSpawn;
 

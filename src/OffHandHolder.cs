@@ -11,6 +11,10 @@ public partial class OffHandHolder : MonoBehaviour
     [SerializeField] Health HealthRef;
     [SerializeField] Hero HeroRef;
     public Image OffHandImage;
+    public GameObject SkullStaff;
+    public GameObject Franco;
+    public GameObject StandardOffHand;
+    public GameObject SpesificOffHand;
 
     public List<GameObject> OffHands = new List<GameObject>();
 
@@ -20,7 +24,7 @@ public partial class OffHandHolder : MonoBehaviour
         if (EquiptedOffHand != null)
         {
             EquiptedOffHand.Equipt(gameObject);
-            HealthRef.CallCmdAddModifiers(armor_Modifier);
+            HealthRef.CmdAddModifiers(armor_Modifier);
             HeroRef.manaRegenTime.AddModifier(ManaTime_Modifier);
             HeroRef.manaRegenAmount.AddModifier(ManaAmount_Modifier);
         }

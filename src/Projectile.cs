@@ -16,6 +16,9 @@ public partial class Projectile : NetworkBehaviour
 
     AudioSource audi;
     public AudioClip multiHit;
+    public GameObject Target;
+    public GameObject father;
+    public GameObject hitPS;
 
     void Start()
     {

@@ -30,6 +30,9 @@ public partial class Rain_Ability : NetworkBehaviour {
     public int TeamRainAbi;
 
     public bool hasCasted;
+    public GameObject FatherRef;
+    public GameObject RainGameObject;
+    public Vector3 PosMemory;
 
 
     private void Start () {
@@ -201,7 +204,7 @@ public partial class Rain_Ability : NetworkBehaviour {
 
                     Debug.Log("RainSpell  - hasCasted - CmdTrgSpell");
 
-                    HeroRef.CallCmdClearHandEffect();
+                    HeroRef.CmdClearHandEffect();
 
                 } else {
 
@@ -210,7 +213,7 @@ public partial class Rain_Ability : NetworkBehaviour {
                     PosMemory = pos;
 
                     Debug.Log("RainSpell  - !hasCasted - CastSpellAbility");
-                    HeroRef.CallCmdCastingHandsEffect();
+                    HeroRef.CmdCastingHandsEffect();
 
                 }
                 
@@ -232,7 +235,7 @@ public partial class Rain_Ability : NetworkBehaviour {
 
         RainSysO.Father = FatherRef;
           
-        RainSysO.CallRpcInitilazeRain(Dmg, Amount, TimeItRains, isHealingSpell, TeamRainAbi);
+        RainSysO.RpcInitilazeRain(Dmg, Amount, TimeItRains, isHealingSpell, TeamRainAbi);
 
          
 
@@ -250,7 +253,7 @@ public partial class Rain_Ability : NetworkBehaviour {
 
         RainSysO.Father = FatherRef;
 
-        RainSysO.CallRpcInitilazeRain(dmg, amu, dur, heal, TeamRainAbi);
+        RainSysO.RpcInitilazeRain(dmg, amu, dur, heal, TeamRainAbi);
 
 
         Debug.Log("RpcRainSpell");

@@ -5,6 +5,8 @@ public partial class SelectBox : MonoBehaviour
 
     [SerializeField]
     private RectTransform selectSquareImage;
+    public Vector3 startPos;
+    public Vector3 endPos;
 
     // Use this for initialization
     void Start()

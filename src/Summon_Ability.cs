@@ -32,6 +32,8 @@ public partial class Summon_Ability : NetworkBehaviour {
 
     public int whatBtn;
     public int TeamSumAbi;
+    public GameObject UnitSummonGo;
+    public GameObject SummonEffectPs;
     
 
     private void Start() {
@@ -229,7 +231,7 @@ public partial class Summon_Ability : NetworkBehaviour {
 
                     Debug.Log("SummonSpell  - hasCasted - CmdTrgSpell");
 
-                    HeroRef.CallCmdClearHandEffect();
+                    HeroRef.CmdClearHandEffect();
 
                 } else {
 
@@ -237,7 +239,7 @@ public partial class Summon_Ability : NetworkBehaviour {
                     hasCasted = true;
 
                     Debug.Log("SummonSpell  - !hasCasted - CastSpellAbility");
-                    HeroRef.CallCmdCastingHandsEffect();
+                    HeroRef.CmdCastingHandsEffect();
 
                 }
             }

@@ -28,6 +28,8 @@ public partial class Swipe_Ability : NetworkBehaviour {
     public float _OverTime = 0;
     public Transform SpawnPoint;
     public bool hasCasted = false;
+    public GameObject FatherRef;
+    public GameObject Swiper;
 
 
 

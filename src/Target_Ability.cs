@@ -23,6 +23,8 @@ public partial class Target_Ability : NetworkBehaviour {
     private Ability_BtnScript AbiBtn3;
     public int whatBtn = 0;
     public bool hasCasted = false;
+    public GameObject Projectile;
+    public GameObject TrgMemory;
 
 
 	void Start () {

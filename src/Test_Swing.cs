@@ -8,6 +8,7 @@ public partial class Test_Swing : MonoBehaviour {
     public float Width;
 
     public float RealSpeed;
+    public GameObject Sword;
 
     public bool hitMaxSpeed;
 

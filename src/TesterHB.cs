@@ -12,6 +12,7 @@ public partial class TesterHB : MonoBehaviour
     public int max_health, amount;
     public float testFek;
     public Image health_bar, damage_bar;
+    public Color fullColor, midColor, lowColor;
 
     float velo,val;
 

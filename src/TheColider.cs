@@ -7,6 +7,7 @@ public partial class TheColider : MonoBehaviour {
     public int Team_coli = 0;
 	public bool isActive = false;
 	public bool isHealing = false;
+	public GameObject Father;
 
 	void OnTriggerEnter (Collider other) {
 		if(isActive){

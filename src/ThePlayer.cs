@@ -26,6 +26,10 @@ public partial class ThePlayer : NetworkBehaviour {
 
     public int goldInBank;
     public int Books;
+    public Color myColor;
+    public Color[] RandColor = new Color[4];
+    public GameObject SpawnBase;
+    public GameObject[] RaceBases;
 
 
 
@@ -100,25 +104,30 @@ public partial class ThePlayer : NetworkBehaviour {
     [Command]
     public void CmdChangeBool_ONE (bool bol)
     {
-        LNM.NetworkOne_PlayerReady = bol;
+        LNM.One_PlayerReady = bol;
     }
 
     [Command]
     public void CmdChangeBool_TWO(bool bol)
     {
-        LNM.NetworkTwo_PlayerReady = bol;
+        LNM.Two_PlayerReady = bol;
     }
 
     [Command]
     public void CmdChangeBool_THREE(bool bol)
     {
-        LNM.NetworkThree_PlayerReady = bol;
+        LNM.Three_PlayerReady = bol;
     }
 
     [Command]
     public void CmdChangeBool_FOUR(bool bol)
     {
-        LNM.NetworkFour_PlayerReady = bol;
+        LNM.Four_PlayerReady = bol;
+    }
+
+    void OnDestroy()
+    {
+        CombatSystem.RemoveFromList_Player(this);
     }
 
     public void RaceBase(int num)

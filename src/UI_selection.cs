@@ -54,6 +54,14 @@ public partial class UI_selection : MonoBehaviour
 
     public Image[] UiUnite_HB;
     public Click clickRef;
+    public List<GameObject> selectedUnits_UI;
+    public GameObject[] UiGo;
+    public GameObject[] UiUnite_Go;
+    public GameObject FullHeroUI;
+    public GameObject BaseUI_canvas;
+    public GameObject EndGame_canvas;
+    public GameObject UpgBase_GO;
+    public Color fullColor, midColor, lowColor;
 
     private void Start()
     {
@@ -193,7 +201,7 @@ public partial class UI_selection : MonoBehaviour
                 hasRespawned = true;
                 isGoingToRespawn = false;
                 UiHero_txt.text = "Respawning...";
-                BaseSpw.CallCmdRespawnHero();
+                BaseSpw.CmdRespawnHero();
             }
         }
     }

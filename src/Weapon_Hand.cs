@@ -9,6 +9,9 @@ public partial class Weapon_Hand : MonoBehaviour
     public int attack_speedModifier = 0;
     [SerializeField] private Unit UnitRef;
     public Image MainHandImage;
+    public GameObject Skarpsno;
+    public GameObject StandardWeapon;
+    public GameObject SpesificWeapon;
 
     public List<GameObject> Weapons = new List<GameObject>();
 
@@ -18,7 +21,7 @@ public partial class Weapon_Hand : MonoBehaviour
         if (EquiptedWeapon !=null)
         {
             EquiptedWeapon.Equipt(gameObject);
-            UnitRef.CallCmdAddAttackModifiers(attack_damageModifier, attack_speedModifier);
+            UnitRef.CmdAddAttackModifiers(attack_damageModifier, attack_speedModifier);
         }
     }
 
