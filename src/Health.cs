@@ -17,6 +17,7 @@ public partial class Health : NetworkBehaviour
     public bool isHero { get; private set; }
     public bool isBuilding { get; private set; }
     public bool isInfectAble { get; private set; }
+    public bool isInvincible;
 
     public int TeamH;
     private bool hasSpawned;

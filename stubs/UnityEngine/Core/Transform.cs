@@ -1,0 +1,81 @@
+// Stand-in for the Unity engine: Transform and RectTransform (local values kept relative to the parent). Not the engine.
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Transform par;
+        internal List<Transform> kids = new List<Transform>();
+        internal Vector3 lp, ls = Vector3.one;
+        internal Quaternion lr = Quaternion.identity;
+
+        public Vector3 localPosition { get => lp; set => lp = value; }
+        public Quaternion localRotation { get => lr; set => lr = value; }
+        public Vector3 localScale { get => ls; set => ls = value; }
+        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
+        public Vector3 position { get => par is null ? lp : par.TransformPoint(lp); set => lp = par is null ? value : par.InverseTransformPoint(value); }
+        public Quaternion rotation { get => par is null ? lr : par.rotation * lr; set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value; }
+        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
+        public Vector3 lossyScale => par is null ? ls : Vector3.Scale(par.lossyScale, ls);
+        public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
+        public Vector3 right => rotation * Vector3.right;
+        public Vector3 up => rotation * Vector3.up;
+
+        public Vector3 TransformPoint(Vector3 p) { var v = lr * Vector3.Scale(ls, p) + lp; return par is null ? v : par.TransformPoint(v); }
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            if (!(par is null)) p = par.InverseTransformPoint(p);
+            var v = Quaternion.Inverse(lr) * (p - lp);
+            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+        static float Div(float a, float b) => b == 0 ? 0 : a / b;
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+        public void LookAt(Vector3 target) { var d = target - position; if (d != Vector3.zero) rotation = Quaternion.LookRotation(d); }
+        public void LookAt(Transform target) => LookAt(target.position);
+
+        public Transform parent { get => par; set => SetParent(value, true); }
+        public Transform root => par is null ? this : par.root;
+        public int childCount => kids.Count;
+        public Transform GetChild(int index) => kids[index];
+        public bool IsChildOf(Transform p) => ReferenceEquals(this, p) || (!(par is null) && par.IsChildOf(p));
+        public IEnumerator GetEnumerator() => kids.ToList().GetEnumerator();
+        public Transform Find(string n)
+        {
+            var t = this;
+            foreach (var part in n.Split('/')) if ((t = t.kids.FirstOrDefault(k => k.go.name == part)) is null) return null;
+            return t;
+        }
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (p is null ? par is null : ReferenceEquals(p, par)) return;
+            Vector3 wp = position; Quaternion wr = rotation;
+            par?.kids.Remove(this);
+            par = p;
+            p?.kids.Add(this);
+            if (worldPositionStays) { position = wp; rotation = wr; }
+            EngineLoop.Reparented(go);
+        }
+
+        internal void ReplaceWith(Transform t)
+        {
+            t.go = go; t.lp = lp; t.lr = lr; t.ls = ls; t.par = par; t.kids = kids;
+            if (!(par is null)) par.kids[par.kids.IndexOf(this)] = t;
+            foreach (var k in kids) k.par = t;
+            go.comps[go.comps.IndexOf(this)] = t;
+            go.tr = t;
+            destroyed = true;
+        }
+    }
+
+    public class RectTransform : Transform
+    {
+        public Vector2 sizeDelta = new Vector2(100, 100);
+        public Vector2 anchoredPosition { get => lp; set => lp = new Vector3(value.x, value.y, lp.z); }
+        public Rect rect => new Rect(-sizeDelta.x / 2, -sizeDelta.y / 2, sizeDelta.x, sizeDelta.y);
+    }
+}
