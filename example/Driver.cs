@@ -1,0 +1,114 @@
+// Typed lines as the player's mouse and keyboard, other clients, and a printout of the screen.
+using System;
+using System.Globalization;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.Networking;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Object = UnityEngine.Object;
+
+public static class Driver
+{
+    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+    public static void Line(string line, TextWriter o)
+    {
+        var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (a.Length == 0 || a[0].StartsWith("#")) return;
+        try
+        {
+            switch (a[0])
+            {
+                case "wait": EngineLoop.Run(F(a[1])); break;
+                case "key": Key(a[1], true); EngineLoop.Step(); Key(a[1], false); EngineLoop.Step(); break;
+                case "hold": Key(a[1], true); break;
+                case "release": Key(a[1], false); break;
+                case "mouse": Input.SetMousePosition(new Vector3(F(a[1]), F(a[2]), 0)); break;
+                case "down": Input.SetMouseButton(int.Parse(a[1]), true); break;
+                case "up": Input.SetMouseButton(int.Parse(a[1]), false); break;
+                case "click":
+                    Input.SetMouseButton(int.Parse(a[1]), true); EngineLoop.Step();
+                    Input.SetMouseButton(int.Parse(a[1]), false); EngineLoop.Step(); break;
+                case "press": Press(a[1], o); break;
+                case "scene": SceneManager.LoadScene(int.Parse(a[1])); break;
+                case "join": NetworkServer.ConnectClient(); o.WriteLine("joined: player " + NetworkServer.connections.Count); break;
+                case "remote": Remote(a, o); break;
+                case "leave": NetworkServer.Disconnect(NetworkServer.connections[int.Parse(a[1]) - 1]); break;
+                case "show": Show(o); break;
+                case "quit": Application.Quit(); break;
+                default: o.WriteLine("unknown line: " + line); break;
+            }
+        }
+        catch (Exception e)
+        {
+            if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
+            o.WriteLine("error in '" + line + "': " + e.GetType().Name + ": " + e.Message);
+        }
+    }
+
+    static float F(string s) => float.Parse(s, Inv);
+
+    static void Key(string k, bool down) => Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), down);
+
+    static void Press(string name, TextWriter o)
+    {
+        foreach (var b in Object.FindObjectsOfType<Button>())
+            if (b.gameObject.name == name && b.interactable && b.gameObject.activeInHierarchy)
+            {
+                b.onClick.Invoke();
+                return;
+            }
+        o.WriteLine("no button " + name);
+    }
+
+    static void Remote(string[] a, TextWriter o)
+    {
+        var c = NetworkServer.connections[int.Parse(a[1]) - 1];
+        if (!c.isConnected || c.playerObject == null) { o.WriteLine("no player " + a[1]); return; }
+        foreach (var nb in c.playerObject.GetComponents<NetworkBehaviour>())
+        {
+            var m = nb.GetType().GetMethod(a[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            if (m == null) continue;
+            var ps = m.GetParameters();
+            var args = new object[ps.Length];
+            for (int i = 0; i < ps.Length; i++)
+                args[i] = Convert.ChangeType(a[3 + i], ps[i].ParameterType, Inv);
+            NetworkServer.RunCommand(c, a[2], args);
+            return;
+        }
+        o.WriteLine("no command " + a[2]);
+    }
+
+    static void Show(TextWriter o)
+    {
+        o.WriteLine("cursor " + (Cursor.current != null ? Cursor.current.name : "none"));
+        foreach (var l in GUI.labels) o.WriteLine("label " + l);
+        foreach (var t in Object.FindObjectsOfType<Text>())
+            if (t.enabled && t.gameObject.activeInHierarchy) o.WriteLine("text " + Path(t.transform) + " \"" + t.text + "\" " + C(t.color));
+        foreach (var i in Object.FindObjectsOfType<Image>())
+            if (i.enabled && i.gameObject.activeInHierarchy)
+                o.WriteLine("image " + Path(i.transform) + " " + N(i.fillAmount) + " " + C(i.color) + (i.sprite != null ? " " + i.sprite.name : ""));
+        var cam = Camera.main;
+        foreach (var c in Object.FindObjectsOfType<Collider>())
+        {
+            if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
+            var p = cam != null ? cam.WorldToScreenPoint(c.transform.position) : c.transform.position;
+            var h = c.GetComponent<Health>();
+            o.WriteLine("collider " + Path(c.transform) + " " + p.x.ToString("0", Inv) + "," + p.y.ToString("0", Inv)
+                + (h != null ? " team " + h.TeamH + " hp " + h.cur_health + "/" + h.max_health : ""));
+        }
+    }
+
+    static string N(float f) => f.ToString("0.##", Inv);
+
+    static string C(Color c) => "(" + N(c.r) + "," + N(c.g) + "," + N(c.b) + "," + N(c.a) + ")";
+
+    static string Path(Transform t)
+    {
+        string s = t.name;
+        for (var p = t.parent; p != null; p = p.parent) s = p.name + "/" + s;
+        return s;
+    }
+}
