@@ -99,7 +99,7 @@ public partial class AbilityUiController : MonoBehaviour
                 if (ThePlayerRef.Books >= AbilityList[i].BookCost)
                 {
                     ThePlayerRef.Books -= AbilityList[i].BookCost;
-                    HeroRef.CmdChangeAbili(1, i);
+                    HeroRef.CmdChangeAbili(1, HeroRef.HeroAbilityList.IndexOf(AbilityList[i]));
                     Btn_1.Initialize(AbilityList[i], HeroRef.gameObject, 1);
 
                     isOptionsOpen = false;
@@ -125,7 +125,7 @@ public partial class AbilityUiController : MonoBehaviour
                 if (ThePlayerRef.Books >= AbilityList[i].BookCost)
                 {
                     ThePlayerRef.Books -= AbilityList[i].BookCost;
-                    HeroRef.CmdChangeAbili(2, i);
+                    HeroRef.CmdChangeAbili(2, HeroRef.HeroAbilityList.IndexOf(AbilityList[i]));
                     Btn_2.Initialize(AbilityList[i], HeroRef.gameObject, 2);
 
                     isOptionsOpen = false;
@@ -151,7 +151,7 @@ public partial class AbilityUiController : MonoBehaviour
                 if (ThePlayerRef.Books >= AbilityList[i].BookCost)
                 {
                     ThePlayerRef.Books -= AbilityList[i].BookCost;
-                    HeroRef.CmdChangeAbili(3, i);
+                    HeroRef.CmdChangeAbili(3, HeroRef.HeroAbilityList.IndexOf(AbilityList[i]));
                     Btn_3.Initialize(AbilityList[i], HeroRef.gameObject, 3);
 
                     isOptionsOpen = false;

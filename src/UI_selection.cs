@@ -249,13 +249,14 @@ public partial class UI_selection : MonoBehaviour
         }
     }
     /// <summary>
-    /// Switches Update from the hero readout to the countdown, and clears hasRespawned so the
-    /// countdown can trigger a respawn again.
+    /// Switches Update from the hero readout to the countdown, restarts the countdown at its full
+    /// time, and clears hasRespawned so the countdown can trigger a respawn again.
     /// </summary>
     public void RespawningHero()
     {
         isGoingToRespawn = true;
         hasRespawned = false;
+        eroRespawnTime = HeroRpTm;
     }
     public GameObject CheckImageInList(Image imga)
     {

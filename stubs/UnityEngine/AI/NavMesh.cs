@@ -22,6 +22,7 @@ namespace UnityEngine.AI
         {
             foreach (var a in FindObjectsOfType<NavMeshAgent>())
             {
+                if (!a.enabled) a.ResetPath();
                 if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
                 float dist = a.remainingDistance, step = Mathf.Min(a.speed * EngineLoop.DeltaTime, dist - a.stoppingDistance);
                 if (a.isStopped || step <= 0f) { a.velocity = Vector3.zero; continue; }
