@@ -15,6 +15,9 @@ public partial class TheColider : MonoBehaviour {
 			if(otherHealth != null && !isHealing && otherHealth.TeamH != Team_coli){
 				otherHealth.RpcTakeDamage(Final_Amount, Father);
 			}
+			else if(otherHealth != null && isHealing && otherHealth.TeamH == Team_coli){
+				otherHealth.RpcTakeHeal(Final_Amount);
+			}
 }
 
 		}	 
