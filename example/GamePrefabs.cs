@@ -201,7 +201,7 @@ public static partial class Scenes
         b.Areas = new[] { new Vector3(3.5f, 0, 3.5f), new Vector3(-6.5f, 0, 3.5f) };
         b.MaxNumUnits = 6; b.rangeSpawn = 5; b.Troop = 6; b.Colums = 3; b.Rows = 2;
         b.spaceSide = 1.5f; b.spaceFront = 1.5f;
-        b.timeStart = .5f; b.timeColum = .5f; b.timeRow = .5f; b.timeArea = 1;
+        b.timeStart = .5f; b.timeColum = .6f; b.timeRow = .5f; b.timeArea = 1;
         return g;
     }
 }
