@@ -8,7 +8,6 @@ namespace UnityEngine.AI
         public bool isStopped { get; set; }
         public bool hasPath { get; private set; }
         public Vector3 destination { get; set; }
-        public Vector3 velocity { get; set; }
 
         public float remainingDistance
         {
@@ -16,7 +15,7 @@ namespace UnityEngine.AI
         }
 
         public bool SetDestination(Vector3 target) { destination = target; hasPath = true; return true; }
-        public void ResetPath() { hasPath = false; velocity = Vector3.zero; }
+        public void ResetPath() { hasPath = false; }
 
         internal static void StepAll()
         {
@@ -25,12 +24,11 @@ namespace UnityEngine.AI
                 if (!a.enabled) a.ResetPath();
                 if (!a.enabled || !a.gameObject.activeInHierarchy) continue;
                 float dist = a.remainingDistance, step = Mathf.Min(a.speed * EngineLoop.DeltaTime, dist - a.stoppingDistance);
-                if (a.isStopped || step <= 0f) { a.velocity = Vector3.zero; continue; }
+                if (a.isStopped || step <= 0f) continue;
                 var t = a.transform;
                 var dir = a.destination - t.position; dir.y = 0; dir /= dist;
                 t.position += dir * step;
                 t.rotation = Quaternion.LookRotation(dir);
-                a.velocity = dir * a.speed;
             }
         }
     }

@@ -187,7 +187,7 @@ namespace UnityEngine
         // ---- coroutines and invokes ----
         internal static Coroutine StartCo(MonoBehaviour m, IEnumerator e, string method)
         {
-            var c = new Coroutine { owner = m, routine = e, method = method };
+            var c = new Coroutine { owner = m, routine = e };
             if (e == null || m.destroyed || !m.go.inScene || !m.go.activeInHierarchy)
             {
                 Debug.LogError("Coroutine " + (method ?? "") + " couldn't be started on '" + m.name + "' (inactive or no routine).");
@@ -220,7 +220,6 @@ namespace UnityEngine
         internal static void AddInvoke(MonoBehaviour m, string name, float t, float rate) =>
             invokes.Add(new Inv { mb = m, name = name, at = Time.time + t, rate = rate, frame = FrameCount + 1 });
         internal static void CancelInvoke(MonoBehaviour m, string name) { foreach (var v in invokes) if (v.mb == m && (name == null || v.name == name)) v.dead = true; }
-        internal static bool IsInvoking(MonoBehaviour m, string name) => invokes.Any(v => !v.dead && v.mb == m && (name == null || v.name == name));
 
         // ---- destroy ----
         internal static void Destroy(Object o, float t)
@@ -369,13 +368,11 @@ namespace UnityEngine
     {
         public static float time { get; internal set; }
         public static float deltaTime => EngineLoop.DeltaTime;
-        public static int frameCount => EngineLoop.FrameCount;
     }
 
     public static class Application
     {
         public static bool quitRequested;
-        public static bool isPlaying => true;
         public static void Quit() { quitRequested = true; }
     }
 
@@ -391,7 +388,6 @@ namespace UnityEngine
     {
         internal MonoBehaviour owner;
         internal IEnumerator routine;
-        internal string method;
         internal bool done;
         internal float at;
         internal int frame;
@@ -404,8 +400,6 @@ namespace UnityEngine.SceneManagement
     public struct Scene
     {
         public int buildIndex { get; internal set; }
-        public string name => "Scene" + buildIndex;
-        public GameObject[] GetRootGameObjects() => EngineLoop.objects.Where(g => g.tr.par is null).ToArray();
     }
 
     public static class SceneManager

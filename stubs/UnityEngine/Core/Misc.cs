@@ -27,14 +27,10 @@ namespace UnityEngine
         internal static void Clear() { held.Clear(); now.Clear(); before.Clear(); mouse = Vector3.zero; }
 
         public static Vector3 mousePosition => mouse;
-        public static bool anyKey => now.Count > 0;
-        public static bool anyKeyDown => now.Any(k => !before.Contains(k));
         public static bool GetKey(KeyCode key) => now.Contains(key);
         public static bool GetKeyDown(KeyCode key) => now.Contains(key) && !before.Contains(key);
         public static bool GetKeyUp(KeyCode key) => !now.Contains(key) && before.Contains(key);
-        public static bool GetKey(string name) => GetKey(Key(name));
         public static bool GetKeyDown(string name) => GetKeyDown(Key(name));
-        public static bool GetKeyUp(string name) => GetKeyUp(Key(name));
         public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
@@ -64,7 +60,6 @@ namespace UnityEngine
     public class Camera : Behaviour
     {
         public float orthographicSize = 20;
-        public bool orthographic = true;
         public static Camera main => EngineLoop.FindAll<Camera>().FirstOrDefault(c => c.enabled && c.gameObject.tag == "MainCamera");
         float Upp => 2 * orthographicSize / Screen.height;
 
@@ -78,12 +73,8 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3((w.x - c.x) / Upp + Screen.width / 2f, (w.z - c.z) / Upp + Screen.height / 2f, c.y - w.y);
         }
-        public Vector3 ScreenToWorldPoint(Vector3 p) => ScreenPointToRay(p).GetPoint(p.z);
         public Vector3 WorldToViewportPoint(Vector3 w) => ScreenToViewportPoint(WorldToScreenPoint(w));
         public Vector3 ScreenToViewportPoint(Vector3 p) => new Vector3(p.x / Screen.width, p.y / Screen.height, p.z);
-        public Vector3 ViewportToScreenPoint(Vector3 v) => new Vector3(v.x * Screen.width, v.y * Screen.height, v.z);
-        public Vector3 ViewportToWorldPoint(Vector3 v) => ScreenToWorldPoint(ViewportToScreenPoint(v));
-        public Ray ViewportPointToRay(Vector3 v) => ScreenPointToRay(ViewportToScreenPoint(v));
     }
 
     public enum CursorMode { Auto, ForceSoftware }
@@ -91,12 +82,11 @@ namespace UnityEngine
     public static class Cursor
     {
         public static Texture2D current;
-        public static bool visible = true;
         public static void SetCursor(Texture2D texture, Vector2 hotspot, CursorMode cursorMode) { current = texture; }
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public class GUIStyleState { public Color textColor = Color.black; public Texture2D background; }
+    public class GUIStyleState { public Color textColor = Color.black; }
     public class GUIStyle
     {
         public TextAnchor alignment;
@@ -107,7 +97,6 @@ namespace UnityEngine
     public static class GUI
     {
         public static readonly List<string> labels = new List<string>();
-        public static void Label(Rect position, string text) => labels.Add(text);
         public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
     }
 
@@ -121,41 +110,30 @@ namespace UnityEngine
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
     }
 
-    public class Sprite : Object
-    {
-        public Texture2D texture;
-        public Rect rect;
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect, name = texture?.name ?? "" };
-    }
+    public class Sprite : Object { }
 
-    public class AudioClip : Object { public float length; }
+    public class AudioClip : Object { }
 
     public class AudioSource : Behaviour
     {
-        public float pitch = 1, volume = 1;
-        public bool loop, isPlaying;
-        public AudioClip clip, lastClip;
+        public float pitch = 1;
+        public AudioClip lastClip;
         public void PlayOneShot(AudioClip clip) { lastClip = clip; }
         public void PlayOneShot(AudioClip clip, float volumeScale) { lastClip = clip; }
-        public void Play() { isPlaying = true; lastClip = clip; }
-        public void Stop() { isPlaying = false; }
     }
 
     public class ParticleSystem : Component
     {
-        public bool enableEmission = true, isPlaying;
-        public void Play() { isPlaying = true; }
-        public void Stop() { isPlaying = false; }
+        public bool enableEmission = true;
     }
 
     public class Light : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1, range = 10;
     }
 
     public class AnimationClip : Object { public float length; }
-    public struct AnimatorClipInfo { public AnimationClip clip; public float weight; }
+    public struct AnimatorClipInfo { public AnimationClip clip; }
 
     public class Animator : Behaviour
     {
@@ -166,41 +144,24 @@ namespace UnityEngine
         public void SetTrigger(string name) { lastTrigger = name; }
         public void Rebind() { }
         public AnimatorClipInfo[] GetCurrentAnimatorClipInfo(int layerIndex) =>
-            new[] { new AnimatorClipInfo { clip = new AnimationClip { name = "clip", length = clipLength }, weight = 1 } };
+            new[] { new AnimatorClipInfo { clip = new AnimationClip { name = "clip", length = clipLength } } };
     }
 
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message ?? "Null");
-        public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + (message ?? "Null"));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message) => Console.WriteLine("Error: " + (message ?? "Null"));
-        public static void LogError(object message, Object context) => LogError(message);
-        public static void LogException(Exception exception) => LogError(exception);
-        public static void DrawLine(Vector3 start, Vector3 end) { }
-        public static void DrawRay(Vector3 start, Vector3 dir) { }
     }
 
     public static class Gizmos
     {
         public static Color color;
         public static void DrawWireSphere(Vector3 center, float radius) { }
-        public static void DrawSphere(Vector3 center, float radius) { }
-        public static void DrawLine(Vector3 from, Vector3 to) { }
-        public static void DrawWireCube(Vector3 center, Vector3 size) { }
-        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 
     [AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
     public class PropertyAttribute : Attribute { }
-    public sealed class SpaceAttribute : PropertyAttribute { public SpaceAttribute() { } public SpaceAttribute(float height) { } }
-    public sealed class HeaderAttribute : PropertyAttribute { public HeaderAttribute(string header) { } }
-    public sealed class TooltipAttribute : PropertyAttribute { public TooltipAttribute(string tooltip) { } }
-    public sealed class RangeAttribute : PropertyAttribute { public RangeAttribute(float min, float max) { } }
-    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
-    [AttributeUsage(AttributeTargets.Class, AllowMultiple = true)]
-    public sealed class RequireComponent : Attribute { public RequireComponent(Type type) { } public RequireComponent(Type type, Type type2) { } }
+    public sealed class SpaceAttribute : PropertyAttribute { }
+    public sealed class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; }
 }

@@ -23,17 +23,11 @@ namespace UnityEngine
         public static implicit operator bool(Object o) => !(o is null) && !o.destroyed;
         public override bool Equals(object o) => ReferenceEquals(this, o) || (o is null && destroyed);
         public override int GetHashCode() => id;
-        public int GetInstanceID() => id;
         public override string ToString() => destroyed ? "null" : name + " (" + GetType().FullName + ")";
 
-        public static T Instantiate<T>(T original) where T : Object => EngineLoop.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => EngineLoop.Clone(original, null, null, parent);
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => EngineLoop.Clone(original, position, rotation, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => EngineLoop.Clone(original, position, rotation, parent);
         public static void Destroy(Object obj) => EngineLoop.Destroy(obj, 0);
         public static void Destroy(Object obj, float t) => EngineLoop.Destroy(obj, t);
-        public static void DestroyImmediate(Object obj) => EngineLoop.DestroyNow(obj);
-        public static T FindObjectOfType<T>() where T : Object => EngineLoop.FindAll<T>().FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => EngineLoop.FindAll<T>();
     }
 
@@ -45,7 +39,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true, false) { }
         public GameObject(string name, params Type[] components) : this(name, true, components.Any(t => typeof(RectTransform).IsAssignableFrom(t)))
         {
@@ -66,10 +59,8 @@ namespace UnityEngine
         public bool activeSelf => self;
         public bool activeInHierarchy => self && (tr.par is null || tr.par.go.activeInHierarchy);
         public void SetActive(bool value) { if (self == value) return; self = value; EngineLoop.Refresh(this); }
-        public bool CompareTag(string t) => tag == t;
 
         public T GetComponent<T>() { foreach (var c in comps) if (c is T t) return t; return default; }
-        public Component GetComponent(Type type) => comps.FirstOrDefault(type.IsInstanceOfType);
         public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
         public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) { var l = new List<T>(); Collect(l, includeInactive); return l.ToArray(); }
@@ -112,8 +103,6 @@ namespace UnityEngine
             return null;
         }
         public static GameObject FindGameObjectWithTag(string tag) => EngineLoop.Live().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => EngineLoop.Live().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -123,10 +112,7 @@ namespace UnityEngine
         public Transform transform => go?.tr;
         public string tag { get => go.tag; set => go.tag = value; }
         public override string name { get => go.name; set => go.name = value; }
-        public bool CompareTag(string t) => go.tag == t;
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
-        public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -136,25 +122,16 @@ namespace UnityEngine
     {
         internal bool on = true;
         public bool enabled { get => on; set { if (on == value) return; on = value; EngineLoop.Refresh(go); } }
-        public bool isActiveAndEnabled => on && go.inScene && go.activeInHierarchy;
     }
 
     public class MonoBehaviour : Behaviour
     {
         internal bool awoken, running, started;
         public Coroutine StartCoroutine(IEnumerator routine) => EngineLoop.StartCo(this, routine, null);
-        public Coroutine StartCoroutine(string methodName) =>
-            EngineLoop.StartCo(this, EngineLoop.Method(GetType(), methodName, 0)?.Invoke(this, null) as IEnumerator, methodName);
         public void StopCoroutine(Coroutine routine) => EngineLoop.StopCos(c => c == routine);
-        public void StopCoroutine(IEnumerator routine) => EngineLoop.StopCos(c => c.routine == routine);
-        public void StopCoroutine(string methodName) => EngineLoop.StopCos(c => c.owner == this && c.method == methodName);
-        public void StopAllCoroutines() => EngineLoop.StopCos(c => c.owner == this);
         public void Invoke(string methodName, float time) => EngineLoop.AddInvoke(this, methodName, time, -1);
         public void InvokeRepeating(string methodName, float time, float repeatRate) => EngineLoop.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => EngineLoop.CancelInvoke(this, null);
         public void CancelInvoke(string methodName) => EngineLoop.CancelInvoke(this, methodName);
-        public bool IsInvoking() => EngineLoop.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => EngineLoop.IsInvoking(this, methodName);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -11,7 +11,6 @@ namespace UnityEngine
         public Rigidbody attachedRigidbody => GetComponentInParent<Rigidbody>();
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
         internal virtual float Gap(Vector3 p) => Vector3.Distance(p, bounds.center);
-        public Vector3 ClosestPoint(Vector3 p) => bounds.ClosestPoint(p);
 
         internal virtual float Cast(Ray r)
         {
@@ -57,30 +56,25 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1;
-        public Vector3 velocity;
     }
 
     public struct RaycastHit
     {
-        public Vector3 point, normal;
+        public Vector3 point;
         public float distance;
         public Collider collider;
         public Transform transform => collider?.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
 
     public static class Physics
     {
-        public const int AllLayers = -1, DefaultRaycastLayers = -1;
+        public const int AllLayers = -1;
         internal static HashSet<(Collider, Collider)> contacts = new HashSet<(Collider, Collider)>();
 
         static Collider[] All() => EngineLoop.FindAll<Collider>().Where(c => c.enabled).ToArray();
         static bool InMask(Collider c, int mask) => (mask & (1 << c.gameObject.layer)) != 0;
 
         public static bool Raycast(Ray ray, out RaycastHit hitInfo) => Raycast(ray, out hitInfo, Mathf.Infinity, AllLayers);
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance) => Raycast(ray, out hitInfo, maxDistance, AllLayers);
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = default;
@@ -91,15 +85,10 @@ namespace UnityEngine
                 float d = c.Cast(ray);
                 if (d < 0 || d > maxDistance || (any && d >= hitInfo.distance)) continue;
                 any = true;
-                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d), normal = -ray.direction };
+                hitInfo = new RaycastHit { collider = c, distance = d, point = ray.GetPoint(d) };
             }
             return any;
         }
-        public static bool Raycast(Ray ray, float maxDistance = Mathf.Infinity, int layerMask = AllLayers) => Raycast(ray, out _, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance = Mathf.Infinity, int layerMask = AllLayers) =>
-            Raycast(new Ray(origin, direction), out hitInfo, maxDistance, layerMask);
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = AllLayers) =>
-            Raycast(new Ray(origin, direction), out _, maxDistance, layerMask);
 
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = AllLayers) =>
             All().Where(c => InMask(c, layerMask) && c.Gap(position) <= radius).ToArray();

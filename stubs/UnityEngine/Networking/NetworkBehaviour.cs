@@ -6,9 +6,8 @@ using System.Reflection;
 
 namespace UnityEngine.Networking
 {
-    [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { public int channel; }
-    [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { public int channel; }
-    [AttributeUsage(AttributeTargets.Method)] public class TargetRpcAttribute : Attribute { public int channel; }
+    [AttributeUsage(AttributeTargets.Method)] public class CommandAttribute : Attribute { }
+    [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SyncVarAttribute : Attribute { public string hook; }
 
     public class NetworkWriter { }
@@ -17,9 +16,7 @@ namespace UnityEngine.Networking
 
     public class NetworkConnection
     {
-        public int connectionId;
         public bool isConnected;
-        public string address;
         public GameObject playerObject; // stand-in: the connection's player
     }
 
@@ -28,8 +25,6 @@ namespace UnityEngine.Networking
         public bool isLocalPlayer { get; internal set; }
         public NetworkConnection connectionToClient { get; internal set; }
         public NetworkConnection clientAuthorityOwner { get; internal set; }
-        public bool isServer => NetworkServer.active;
-        public bool isClient => NetworkClient.active;
         public bool hasAuthority => isLocalPlayer || (clientAuthorityOwner != null && clientAuthorityOwner == NetworkServer.localConnection);
         public bool AssignClientAuthority(NetworkConnection conn) { clientAuthorityOwner = conn; return true; }
     }
@@ -40,8 +35,6 @@ namespace UnityEngine.Networking
         NetworkIdentity Id => m_Id ? m_Id : (m_Id = GetComponent<NetworkIdentity>());
         public bool isLocalPlayer => Id && Id.isLocalPlayer;
         public bool hasAuthority => Id && Id.hasAuthority;
-        public bool isServer => NetworkServer.active;
-        public bool isClient => NetworkClient.active;
         public NetworkConnection connectionToClient => Id ? Id.connectionToClient : null;
         public virtual bool OnSerialize(NetworkWriter writer, bool initialState) => false;
         public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }

@@ -20,16 +20,14 @@ namespace UnityEngine.Networking
         public static bool active { get; internal set; }
         public static List<NetworkConnection> connections { get; } = new List<NetworkConnection>(); // stand-in: every player connection, in order
         internal static NetworkConnection localConnection;
-        static int s_NextId;
 
         static NetworkIdentity Identity(GameObject go) => go.GetComponent<NetworkIdentity>() is NetworkIdentity id && id ? id : go.AddComponent<NetworkIdentity>();
         public static void Spawn(GameObject obj) => Identity(obj);
         public static bool SpawnWithClientAuthority(GameObject obj, NetworkConnection conn) { Identity(obj).clientAuthorityOwner = conn; return true; }
-        public static void Destroy(GameObject obj) => Object.Destroy(obj);
 
         internal static NetworkConnection AddConnection(bool local)
         {
-            var c = new NetworkConnection { connectionId = local ? 0 : ++s_NextId, isConnected = true, address = local ? "localClient" : "remote" + s_NextId };
+            var c = new NetworkConnection { isConnected = true };
             if (local) localConnection = c;
             connections.Add(c);
             return c;
@@ -72,7 +70,6 @@ namespace UnityEngine.Networking
             active = NetworkClient.active = false;
             connections.Clear();
             localConnection = null;
-            s_NextId = 0;
             NetworkManager.singleton = null;
             NetworkManager.s_StartIndex = 0;
         }

@@ -36,6 +36,5 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public GraphicRaycaster module;
     }
 }

@@ -28,7 +28,6 @@ namespace UnityEngine.UI
     public class Text : Graphic
     {
         [field: SerializeField] public virtual string text { get; set; } = "";
-        [field: SerializeField] public int fontSize { get; set; } = 14;
     }
 
     public class Selectable : MonoBehaviour
@@ -55,7 +54,7 @@ namespace UnityEngine.UI
                 if (!g.enabled || !g.raycastTarget || !g.gameObject.activeInHierarchy || !(g.transform is RectTransform r)) continue;
                 Vector3 c = r.position; Vector2 s = r.sizeDelta;
                 if (Mathf.Abs(p.x - c.x) <= s.x / 2 && Mathf.Abs(p.y - c.y) <= s.y / 2)
-                    resultAppendList.Add(new RaycastResult { gameObject = g.gameObject, module = this });
+                    resultAppendList.Add(new RaycastResult { gameObject = g.gameObject });
             }
         }
     }
