@@ -118,6 +118,7 @@ public class CombatSystem
             {
 
                 playerclick.selectableObjects.Remove(enemy.gameObject);
+                playerclick.selectedObject.Remove(enemy.gameObject);
             }
             else if (enemy.TeamH != playerScript.playerTeam)
             {

@@ -72,6 +72,12 @@ public partial class Hero : NetworkBehaviour
         frStart = true;
     }
 
+    private void OnEnable()
+    {
+        if (frStart)
+            StartCoroutine(ManaRegen());
+    }
+
     public void ForceStart()
     {
         if (!frStart)
@@ -112,8 +118,8 @@ public partial class Hero : NetworkBehaviour
             {
                 if (CurrentXP >= RequierdXP && Level < maxLvl)
                 {
-                    CmdLevelUp();
                     canLvLup = false;
+                    CmdLevelUp();
                 }
             }
         }
