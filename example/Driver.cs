@@ -33,7 +33,7 @@ public static class Driver
                     Input.SetMouseButton(int.Parse(a[1]), false); EngineLoop.Step(); break;
                 case "press": Press(a[1], o); break;
                 case "scene": SceneManager.LoadScene(int.Parse(a[1])); break;
-                case "join": NetworkServer.ConnectClient(); o.WriteLine("joined: player " + NetworkServer.connections.Count); break;
+                case "join": NetworkServer.ConnectClient(); EngineLoop.Step(); o.WriteLine("joined: player " + NetworkServer.connections.Count); break;
                 case "remote": Remote(a, o); break;
                 case "leave": NetworkServer.Disconnect(NetworkServer.connections[int.Parse(a[1]) - 1]); break;
                 case "show": Show(o); break;

@@ -60,7 +60,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.True(Lobby.UI_player[0].activeSelf);
     }
 
-    // job 5: dedicated server: no local player; a joining player takes a slot
+    // job 5: dedicated server: no local player; joining players take slots and ready up without error
     [Fact]
     public void LobbyAndField_Server()
     {
@@ -68,9 +68,11 @@ public class LobbyAndFieldTests : GameTest
         Assert.True(NetworkServer.active);
         Assert.False(NetworkClient.active);
         Assert.Empty(All<ThePlayer>());
-        Do("join", "wait 0.2");
+        Do("join", "join", "remote 1 CmdChangeBool_ONE true", "remote 2 CmdChangeBool_TWO true", "wait 1.5");
         Assert.False(Player(1).isLocalPlayer);
-        Assert.Equal("Player  1", Txt("Slot1/Name").text);
+        Assert.Equal("Player  2", Txt("Slot2/Name").text);
+        Assert.True(Lobby.NetManager.One_PlayerReady && Lobby.NetManager.Two_PlayerReady);
+        Assert.DoesNotContain("error", Out.ToString());
     }
 
     // job 6: a second player takes slot 2; on leaving it drops from the player list with its log line

@@ -65,8 +65,10 @@ namespace UnityEngine.Networking
             return s_Hooks[t] = l.ToArray();
         }
 
+        // Hooks run on clients only, as in UNET: a dedicated server calls none.
         internal static void PollSyncVars()
         {
+            if (!NetworkClient.active) return;
             foreach (var k in s_Seen.Keys.Where(k => k == null).ToList()) s_Seen.Remove(k);
             foreach (var nb in FindObjectsOfType<NetworkBehaviour>())
             {
