@@ -1,5 +1,5 @@
 // Scene 1's prefabs and assets: the player, a base, hero and units per race, spell objects and
-// effects, the six abilities, a weapon and an off-hand.
+// effects, the six abilities (healing ones for the Undead), a weapon and an off-hand.
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.AI;
@@ -51,22 +51,27 @@ public static partial class Scenes
         var summoned = Mob("Summoned", Health.UnitType.Unit, 40, 0, 5, 10, 6, 100, 2, zombie);
         summoned.AddComponent<Summon_Unit>();
 
-        var target = Abi<Ability_Target>("Target", 1);
-        target.Amount = 15; target.ManaCost = 15; target.ProjectileSpeed = 15; target.hasHitEffect = true;
-        target.projectile = proj; target.castingPs = cast;
-        var rainA = Abi<Ability_Rain>("Rain", 1);
-        rainA.Amount = 3; rainA.Damage = 10; rainA.Durration = 3; rainA.ManaCost = 20; rainA.Rain = rain; rainA.castingPs = cast;
-        var summon = Abi<Ability_Summon>("Summon", 1);
-        summon.ManaCost = 30; summon.hasCastingTime = true; summon.CastingTime = 1; summon.RepeatTime = 1; summon.LifeDrain = 2;
-        summon.SummoneUnit = summoned; summon.SummonPs = Fx("SummonFx"); summon.castingPs = cast;
-        var swipeA = Abi<Ability_Swipe>("Swipe", 1);
-        swipeA.Amount = 15; swipeA.ManaCost = 15; swipeA.Angle = 120; swipeA.TimeToSwipe = .5f; swipeA.SwipeGo = swipe; swipeA.castingPs = cast;
-        var buff = Abi<Ability_Buff>("Buff", 1);
-        buff.Buff = Ability_Buff.BuffType.Offence; buff.Damage_Modifier = 3; buff.AttackSpeed_Modifier = 20;
-        buff.RegenAmount_Modifier = 2; buff.RegenTime_Modifier = 20; buff.ManaCost = 20; buff.Duration = 5;
-        var rage = Abi<Ability_Rage>("Rage", 2);
-        rage.DamageModifier = 5; rage.AttackSpeedModifier = 50; rage.ManaCost = 20; rage.Duration = 5; rage.HandsParticleEffect = cast;
-        var abilities = new List<Ability> { target, rainA, summon, swipeA, buff, rage };
+        // The Undead hero heals where the others harm: healing Target, Rain, Swipe and Buff.
+        List<Ability> Abilities(bool heal)
+        {
+            var target = Abi<Ability_Target>("Target", 1);
+            target.Amount = 15; target.ManaCost = 15; target.ProjectileSpeed = 15; target.hasHitEffect = true; target.isHealing = heal;
+            target.projectile = proj; target.castingPs = cast;
+            var rainA = Abi<Ability_Rain>("Rain", 1);
+            rainA.Amount = 3; rainA.Damage = 10; rainA.Durration = 3; rainA.ManaCost = 20; rainA.Rain = rain; rainA.castingPs = cast; rainA.isHealing = heal;
+            var summon = Abi<Ability_Summon>("Summon", 1);
+            summon.ManaCost = 30; summon.hasCastingTime = true; summon.CastingTime = 1; summon.RepeatTime = 1; summon.LifeDrain = 2;
+            summon.SummoneUnit = summoned; summon.SummonPs = Fx("SummonFx"); summon.castingPs = cast;
+            var swipeA = Abi<Ability_Swipe>("Swipe", 1);
+            swipeA.Amount = 15; swipeA.ManaCost = 15; swipeA.Angle = 120; swipeA.TimeToSwipe = .5f; swipeA.SwipeGo = swipe; swipeA.castingPs = cast; swipeA.isHealing = heal;
+            var buff = Abi<Ability_Buff>("Buff", 1);
+            buff.Buff = heal ? Ability_Buff.BuffType.Healing : Ability_Buff.BuffType.Offence; buff.Damage_Modifier = 3; buff.AttackSpeed_Modifier = 20;
+            buff.RegenAmount_Modifier = 2; buff.RegenTime_Modifier = 20; buff.ManaCost = 20; buff.Duration = 2.5f;
+            var rage = Abi<Ability_Rage>("Rage", 2);
+            rage.DamageModifier = 5; rage.AttackSpeedModifier = 50; rage.ManaCost = 20; rage.Duration = 2.5f; rage.HandsParticleEffect = cast;
+            return new List<Ability> { target, rainA, summon, swipeA, buff, rage };
+        }
+        var harming = Abilities(false);
 
         var weapon = ScriptableObject.CreateInstance<Weapon>();
         weapon.name = "Sword"; weapon.icon = Spr("Sword"); weapon.WeaponDamage = 2; weapon.WeaponSpeed = 10;
@@ -82,7 +87,7 @@ public static partial class Scenes
             var units = new GameObject[3];
             for (int l = 0; l < 3; l++)
                 units[l] = Mob(races[r] + "Unit" + l, Health.UnitType.Unit, 30 + 10 * l, l, 5, 10, 5 + l, 100, l == 1 ? 6 : 2, zombie);
-            bases[r] = Base(races[r] + "Base", heroes[r], HeroPrefab(races[r] + "Hero", abilities, weapon, offHand, ding), units);
+            bases[r] = Base(races[r] + "Base", heroes[r], HeroPrefab(races[r] + "Hero", r == 2 ? Abilities(true) : harming, weapon, offHand, ding), units);
         }
 
         var player = Prefab("Player");

@@ -300,7 +300,7 @@ public partial class Hero : NetworkBehaviour
     private void RpcCastPar(GameObject eft)
     {
         effectList.Add(eft);
-        eft.transform.parent = Casting_Hands[effectList.IndexOf(eft)];
+        eft.transform.parent = Casting_Hands[effectList.IndexOf(eft) % Casting_Hands.Length];
         eft.transform.localPosition = Vector3.zero;
         
     }

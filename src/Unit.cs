@@ -241,7 +241,11 @@ public class Unit : NetworkBehaviour {
     public void CmdStopCasting(bool isTrg)
     {
         if (castRoutine != null)
+        {
             StopCoroutine(castRoutine);
+            if (isHeroU)
+                GetComponent<Hero>().CmdClearHandEffect();
+        }
         castRoutine = null;
         isCasting = false;
     }

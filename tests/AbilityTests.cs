@@ -10,9 +10,10 @@ public class AbilityTests : GameTest
     AbilityUiController Auc => One<AbilityUiController>(_ => true);
     T Abi<T>() where T : Ability => (T)H.HeroAbilityList.First(a => a is T);
     static Health Foe() => All<Health>().First(h => h.TeamH == 2 && h.HealthClass == Health.UnitType.Unit);
+    static Health Friend() => All<Health>().First(h => h.TeamH == 1 && h.HealthClass == Health.UnitType.Unit);
     static Health Base1() => All<Health>().First(h => h.TeamH == 1 && h.isBuilding);
     static int Count(string n) => All<Transform>().Count(t => t.name == n + "(Clone)");
-    void Two() { StartGame(0); Do("remote 2 CmdSpawnMyBase", "wait 5"); }
+    void Two(string race = null) { StartGame(0, race); Do("remote 2 CmdSpawnMyBase", "wait 5"); }
     void Buy(int slot, int i) => Do("press Ability_" + slot, "press BuyAbility" + i);
     void Put(Health u, float ang, float d) { var t = H.transform; u.transform.position = t.position + Quaternion.Euler(0, ang, 0) * t.forward * d; }
     void Hurt(Health h, int n) => h.RpcTakeDamage(n, H.gameObject);
@@ -60,12 +61,15 @@ public class AbilityTests : GameTest
         Assert.False(m.enabled);
     }
 
-    [Fact] // job 22: a projectile flies to the clicked enemy and damages it
+    [Fact] // job 22: a friend clicked logs and casts nothing; a projectile flies to the clicked enemy and damages it
     public void AbilityTargetProjectileDamagesEnemy()
     {
         Two();
         Buy(1, 0);
-        Do("press Ability_1", "mouse 735 535", "click 1");
+        Do("press Ability_1", "mouse 435 335", "click 1");
+        Assert.Contains("Can't do spell on FriendlyUnit", Out.ToString());
+        Assert.Empty(All<Projectile>());
+        Do("mouse 735 535", "click 1");
         Assert.Single(All<Projectile>());
         Assert.Equal(85, H.Cur_Mana);
         Do("wait 3");
@@ -112,15 +116,17 @@ public class AbilityTests : GameTest
         Assert.Equal(hp - 2, s.cur_health);
     }
 
-    [Fact] // job 25: the swipe damages an enemy it sweeps over
+    [Fact] // job 25: the swipe damages an enemy it sweeps over and spares a friend
     public void AbilitySwipeDamagesEnemy()
     {
         Two();
-        var e = Foe();
-        Put(e, 30, 3.5f);
+        var e = Foe(); var o = Friend();
+        Put(e, 30, 3.5f); Put(o, -30, 3.5f);
+        Hurt(o, 20);
         Buy(1, 3);
         Do("press Ability_1", "wait 0.6");
         Assert.Equal(15, e.cur_health);
+        Assert.InRange(o.cur_health, 10, 11);
         Assert.Equal(85, H.Cur_Mana);
     }
 
@@ -136,7 +142,9 @@ public class AbilityTests : GameTest
         Assert.Equal(7, us.Length);
         Assert.Equal(d.Select(x => x + 3), us.Select(u => u.attackDamage.GetValue()));
         Assert.Equal(130, HU.attackSpeed.GetValue());
-        Do("wait 5.1");
+        Do("wait 2.4");
+        Assert.Equal(130, HU.attackSpeed.GetValue());
+        Do("wait 0.2");
         Assert.Equal(d, us.Select(u => u.attackDamage.GetValue()));
         Assert.Equal(110, HU.attackSpeed.GetValue());
     }
@@ -153,10 +161,29 @@ public class AbilityTests : GameTest
         Assert.Equal(160, HU.attackSpeed.GetValue());
         Assert.Equal(2, an.speed);
         Assert.All(H.Casting_Hands, h => Assert.Equal(1, h.childCount));
-        Do("wait 5.1");
+        Do("wait 2.4");
+        Assert.Equal(2, an.speed);
+        Do("wait 0.2");
         Assert.Equal(10, HU.attackDamage.GetValue());
         Assert.Equal(110, HU.attackSpeed.GetValue());
         Assert.Equal(1, an.speed);
+    }
+
+    [Fact] // rule: rage cast while a casting-time spell is under way throws nothing; the spell fires and the rage falls after its Duration
+    public void AbilityRageDuringCastingTime()
+    {
+        StartGame(5);
+        Player(1).Books = 3;
+        Buy(1, 2); Buy(2, 4);
+        Do("press Ability_1", "wait 0.5", "press Ability_2");
+        Assert.Equal(4, H.Casting_Hands.Sum(h => h.childCount));
+        Assert.Equal(15, HU.attackDamage.GetValue());
+        Do("wait 0.6");
+        Assert.Equal(1, Count("Summoned"));
+        Do("wait 2");
+        Assert.Equal(10, HU.attackDamage.GetValue());
+        Assert.Equal(1, H.GetComponent<Animator>().speed);
+        Assert.DoesNotContain("Exception", Out.ToString());
     }
 
     [Fact] // job 28: an ability with a casting time in slot 2 shows the hands effect and fires after CastTime
@@ -195,28 +222,6 @@ public class AbilityTests : GameTest
         Assert.False(a.Btn_3.Btn.interactable);
     }
 
-    [Fact] // rule: target spell on the wrong team logs and does not cast; a heal through the slot bar heals three times
-    public void AbilityTargetTeamChecksAndSlotBarHeal()
-    {
-        Two();
-        var t = Abi<Ability_Target>();
-        Buy(1, 0);
-        Do("mouse 435 335", "click 0");
-        var o = One<UI_selection>(_ => true).selectedUnits_UI[0].GetComponent<Health>();
-        Hurt(o, 20);
-        Do("press Ability_1", "click 1");
-        Assert.Contains("Can't do spell on FriendlyUnit", Out.ToString());
-        t.isHealing = true; t.Amount = 5;
-        Do("press Ability_1", "mouse 735 535", "click 1");
-        Assert.Contains("Can't do spell on EnemyUnit", Out.ToString());
-        Assert.Empty(All<Projectile>());
-        Assert.Equal(100, H.Cur_Mana);
-        Do("mouse 215 12", "click 1", "wait 1");
-        Assert.InRange(o.cur_health, 15, 16);
-        Do("wait 2.5");
-        Assert.InRange(o.cur_health, 25, 26);
-    }
-
     [Fact] // rule: RainSys strikes Amount times over its duration then is gone; damage hits only others, heal only its team
     public void AbilityRainStrikesAndTeamChecks()
     {
@@ -236,46 +241,45 @@ public class AbilityTests : GameTest
         Assert.Empty(All<RainSys>());
         int eh = e.cur_health;
         Assert.InRange(eh, 15, 16);
-        Hurt(b, 61);
-        r.isHealing = true;
-        Do("press Ability_1", "click 1", "wait 0.9");
-        Assert.Equal(90, b.cur_health);
-        Do("wait 0.2");
-        Assert.Equal(95, b.cur_health);
-        Do("wait 2");
-        Assert.Equal(105, b.cur_health);
-        Assert.Empty(All<RainSys>());
+    }
+
+    [Fact] // rule: the Undead hero's target, rain and swipe heal friends only; an enemy target logs and casts nothing
+    public void AbilityUndeadSpellsHealOnlyFriends()
+    {
+        Two("Undead");
+        Player(1).Books = 3;
+        Buy(1, 0); Buy(2, 0); Buy(3, 1);
+        var b = Base1(); var e = Foe(); var o = Friend();
+        Hurt(b, 100); Hurt(e, 20);
+        Do("press Ability_1", "mouse 735 535", "click 1");
+        Assert.Same(Player(1).GetComponent<Click>().cursorAimGreen, Cursor.current);
+        Assert.Contains("Can't do spell on EnemyUnit", Out.ToString());
+        Assert.Empty(All<Projectile>());
+        Assert.Equal(100, H.Cur_Mana);
+        PointAt(b.transform.position);
+        Do("click 1", "wait 3.5");
+        Assert.InRange(b.cur_health, 95, 96);
+        e.transform.position = b.transform.position + Vector3.left * 5;
+        int eh = e.cur_health;
+        Do("press Ability_2");
+        PointAt(b.transform.position + Vector3.left * 2.5f);
+        Do("click 1", "wait 3.1");
+        Assert.InRange(b.cur_health, 125, 127);
+        Assert.InRange(e.cur_health, eh, eh + 1);
+        Hurt(o, 20);
+        Put(e, -30, 3.5f); Put(o, 30, 3.5f);
+        eh = e.cur_health;
+        Do("press Ability_3", "wait 0.6");
+        Assert.Equal(25, o.cur_health);
         Assert.InRange(e.cur_health, eh, eh + 1);
     }
 
-    [Fact] // rule: a damaging swipe spares friends; a healing swipe heals friends and spares enemies
-    public void AbilitySwipeTeamChecks()
+    [Fact] // rule: the Undead hero's Healing buff raises its team's regen for Duration, never a building's or an enemy's
+    public void AbilityBuffHealingOnlyOwnTeamNotBuildings()
     {
-        Two();
-        var w = Abi<Ability_Swipe>();
-        w.isHealing = true;
-        var e = Foe(); var o = All<Health>().First(h => h.TeamH == 1 && h.HealthClass == Health.UnitType.Unit);
-        Put(e, -30, 3.5f); Put(o, 30, 3.5f);
-        Hurt(o, 20); Hurt(e, 20);
-        Buy(1, 3);
-        Do("press Ability_1", "wait 0.6");
-        Assert.Equal(25, o.cur_health);
-        Assert.Equal(10, e.cur_health);
-        w.isHealing = false;
-        Do("wait 2.5", "press Ability_1", "wait 0.6");
-        Assert.InRange(o.cur_health, 25, 26);
-        Assert.True(e.isDead);
-    }
-
-    [Fact] // rule: a buff reaches only its own team and never buildings
-    public void AbilityBuffOnlyOwnTeamNotBuildings()
-    {
-        Two();
-        var f = Abi<Ability_Buff>();
-        f.Buff = Ability_Buff.BuffType.Healing;
+        Two("Undead");
         var e = Foe(); var b = Base1(); var hh = H.GetComponent<Health>();
         Put(e, -90, 5);
-        var eu = e.GetComponent<Unit>();
         Buy(1, 4);
         Do("press Ability_1");
         Assert.Equal(4, hh.healthRegenAmount.GetValue());
@@ -284,13 +288,10 @@ public class AbilityTests : GameTest
         Assert.Equal(1, b.healthRegenAmount.GetValue());
         Assert.False(e.GroundBuffHealth.activeSelf);
         Assert.Equal(1, e.healthRegenAmount.GetValue());
-        Do("wait 5.1");
+        Do("wait 2.4");
+        Assert.Equal(4, hh.healthRegenAmount.GetValue());
+        Do("wait 0.2");
         Assert.Equal(2, hh.healthRegenAmount.GetValue());
-        f.Buff = Ability_Buff.BuffType.Offence;
-        int d = eu.attackDamage.GetValue();
-        Do("press Ability_1");
-        Assert.Equal(13, HU.attackDamage.GetValue());
-        Assert.Equal(d, eu.attackDamage.GetValue());
     }
 
     [Fact] // rule: without enough mana nothing fires and no mana is spent
@@ -317,6 +318,7 @@ public class AbilityTests : GameTest
         Buy(1, 2);
         Do("mouse 400 260", "click 0", "press Ability_1", "wait 0.5", "mouse 300 200", "click 1", "wait 1");
         Assert.Equal(0, Count("Summoned"));
+        Assert.All(H.Casting_Hands, h => Assert.Equal(0, h.childCount));
         Assert.Equal(100, H.Cur_Mana);
         Do("wait 2", "press Ability_1", "wait 0.5");
         HU.CmdStopCasting(false);

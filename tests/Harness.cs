@@ -33,9 +33,13 @@ public abstract class GameTest
     /// Scene 1 with a hosted game.
     protected void Host() => Do("scene 1", "press HostGame", "wait 0.2");
 
-    /// Host, a second player, both ready: the local base spawns; then S seconds pass.
-    protected void StartGame(float seconds) =>
-        Do("scene 1", "press HostGame", "join", "wait 0.2", "remote 2 CmdChangeBool_TWO true", "wait 0.1", "press ReadyOne", "wait " + seconds);
+    /// Host (picking the race if one is named), a second player, both ready: the local base spawns; then S seconds pass.
+    protected void StartGame(float seconds, string race = null)
+    {
+        Do("scene 1", "press HostGame");
+        if (race != null) Do("wait 0.1", "press RaceOptions", "press _CHangeRace_" + race, "press RaceOptions");
+        Do("join", "wait 0.2", "remote 2 CmdChangeBool_TWO true", "wait 0.1", "press ReadyOne", "wait " + seconds);
+    }
 
     protected static T[] All<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectsOfType<T>();
 
