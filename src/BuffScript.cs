@@ -114,7 +114,7 @@ public class Buff_Ability : NetworkBehaviour
         {
             Invoke("ClickRefStart", 0.5f);
 
-            if (GameObject.FindGameObjectWithTag("Ability_1") && GameObject.FindGameObjectWithTag("Ability_2") != null)
+            if (GameObject.FindGameObjectWithTag("Ability_1") && GameObject.FindGameObjectWithTag("Ability_2") && GameObject.FindGameObjectWithTag("Ability_3") != null)
             {
                 AbiBtn = GameObject.FindGameObjectWithTag("Ability_1").GetComponent<Ability_BtnScript>();
                 AbiBtn2 = GameObject.FindGameObjectWithTag("Ability_2").GetComponent<Ability_BtnScript>();
@@ -129,9 +129,9 @@ public class Buff_Ability : NetworkBehaviour
 
     void LookForBtn()
     {
-        AbiBtn = GameObject.FindGameObjectWithTag("Ability_1").GetComponent<Ability_BtnScript>();
-        AbiBtn2 = GameObject.FindGameObjectWithTag("Ability_2").GetComponent<Ability_BtnScript>();
-        AbiBtn3 = GameObject.FindGameObjectWithTag("Ability_3").GetComponent<Ability_BtnScript>();
+        AbiBtn = GameObject.FindGameObjectWithTag("Ability_1")?.GetComponent<Ability_BtnScript>();
+        AbiBtn2 = GameObject.FindGameObjectWithTag("Ability_2")?.GetComponent<Ability_BtnScript>();
+        AbiBtn3 = GameObject.FindGameObjectWithTag("Ability_3")?.GetComponent<Ability_BtnScript>();
 
         if (AbiBtn && AbiBtn2 && AbiBtn3 != null)
         {
@@ -333,6 +333,7 @@ public class Buff_Ability : NetworkBehaviour
                         heapp.RpcDEBuff_Health(regAmModifier, regTiModifier);
                     }
                 }
+                EffectedHealths.Clear();
                 break;
             case BuffType.Defence:
                 break;
@@ -344,6 +345,7 @@ public class Buff_Ability : NetworkBehaviour
                         UnitRef.RpcDeBuff_Unit(dmgModifier, atkSpdModifier);
                     }
                 }
+                EffectedUnits.Clear();
                 break;
             case BuffType.Movement:
                 break;

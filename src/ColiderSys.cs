@@ -17,7 +17,7 @@ public class ColiderSys : NetworkBehaviour
         {
             theColi.isActive = true;
 
-            if (t > 0.1f && !ps.enableEmission)
+            if (t > 0.1f && t <= 0.9f && !ps.enableEmission)
             {
                 ps.enableEmission = true;
             }else if(t > 0.9f && ps.enableEmission)

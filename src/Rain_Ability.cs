@@ -45,7 +45,7 @@ public partial class Rain_Ability : NetworkBehaviour {
         Invoke("ClickRefStart", 0.5f);
 
         if (hasAuthority) {
-            if (GameObject.FindGameObjectWithTag("Ability_1") && GameObject.FindGameObjectWithTag("Ability_2") != null) {
+            if (GameObject.FindGameObjectWithTag("Ability_1") && GameObject.FindGameObjectWithTag("Ability_2") && GameObject.FindGameObjectWithTag("Ability_3") != null) {
                 AbiBtn = GameObject.FindGameObjectWithTag("Ability_1").GetComponent<Ability_BtnScript>();
                 AbiBtn2 = GameObject.FindGameObjectWithTag("Ability_2").GetComponent<Ability_BtnScript>();
                 AbiBtn3 = GameObject.FindGameObjectWithTag("Ability_3").GetComponent<Ability_BtnScript>();
@@ -58,9 +58,9 @@ public partial class Rain_Ability : NetworkBehaviour {
     }
 
     void LookForBtn() {
-        AbiBtn = GameObject.FindGameObjectWithTag("Ability_1").GetComponent<Ability_BtnScript>();
-        AbiBtn2 = GameObject.FindGameObjectWithTag("Ability_2").GetComponent<Ability_BtnScript>();
-        AbiBtn3 = GameObject.FindGameObjectWithTag("Ability_3").GetComponent<Ability_BtnScript>();
+        AbiBtn = GameObject.FindGameObjectWithTag("Ability_1")?.GetComponent<Ability_BtnScript>();
+        AbiBtn2 = GameObject.FindGameObjectWithTag("Ability_2")?.GetComponent<Ability_BtnScript>();
+        AbiBtn3 = GameObject.FindGameObjectWithTag("Ability_3")?.GetComponent<Ability_BtnScript>();
 
         if (AbiBtn && AbiBtn2 && AbiBtn3 != null) {
 
@@ -235,7 +235,7 @@ public partial class Rain_Ability : NetworkBehaviour {
 
         RainSysO.Father = FatherRef;
           
-        RainSysO.RpcInitilazeRain(Dmg, Amount, TimeItRains, isHealingSpell, TeamRainAbi);
+        RainSysO.RpcInitilazeRain(dmg, amu, dur, heal, TeamRainAbi);
 
          
 

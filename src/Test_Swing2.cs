@@ -35,7 +35,7 @@ public class Test_Swing2 : MonoBehaviour {
         for (var t = 0f; t < 1; t += ((Time.deltaTime) / inTime))
         {
 
-            if(t > 0.1f && ps.enableEmission == false)
+            if(t > 0.1f && t <= 0.9f && ps.enableEmission == false)
             {
                 ps.enableEmission = true;
                 
@@ -48,6 +48,7 @@ public class Test_Swing2 : MonoBehaviour {
             yield return null;
         }
 
+        transform.rotation = toAgn;
         ps.enableEmission = false;
     }
 

@@ -130,7 +130,7 @@ public class AbilityTests : GameTest
         Assert.Equal(85, H.Cur_Mana);
     }
 
-    [Fact] // job 26: an Offence buff gives friends in range damage and speed modifiers for its Duration
+    [Fact] // job 26: an Offence buff gives friends in range damage and speed modifiers for its Duration, and a second cast takes back only its own
     public void AbilityBuffOffenceForDuration()
     {
         StartGame(5);
@@ -145,6 +145,10 @@ public class AbilityTests : GameTest
         Do("wait 2.4");
         Assert.Equal(130, HU.attackSpeed.GetValue());
         Do("wait 0.2");
+        Assert.Equal(d, us.Select(u => u.attackDamage.GetValue()));
+        Assert.Equal(110, HU.attackSpeed.GetValue());
+        Abi<Ability_Buff>().AttackSpeed_Modifier = 10; // the sword gives as much: the second buff takes back its own modifier, not the sword's
+        Do("wait 0.5", "press Ability_1", "wait 2.6");
         Assert.Equal(d, us.Select(u => u.attackDamage.GetValue()));
         Assert.Equal(110, HU.attackSpeed.GetValue());
     }
