@@ -95,7 +95,7 @@ public partial class Health : NetworkBehaviour
 
         if (!CombatSystem.ShowUnitHealthBar)
         {
-            if (!isHero)
+            if (HealthClass != UnitType.Hero)
             {
                 if (healthBarGO != null)
                 {
@@ -340,6 +340,7 @@ public partial class Health : NetworkBehaviour
                             PopupText.GetComponent<TextFloat>().SetText(gold.ToString());
                         }
                     }
+                    rewardGiven = true;
                 }
 
 

@@ -36,6 +36,7 @@ public partial class LobbySimple : MonoBehaviour {
 	/// </summary>
 	public bool[] ReadyUP;
 	bool isRaceOptionsOpen = false;
+	bool isGameStarted = false;
 
 	void Start () {
 		ChooseRaceOption.SetActive(false);
@@ -95,7 +96,7 @@ public partial class LobbySimple : MonoBehaviour {
 
 			// With three players in slots 0 to 2 and all of them ready, count is 3, which meets
 			// PlayersInLobby.Count of 3.
-			if(count >= PlayersInLobby.Count) {StartTheGame();}
+			if(count >= PlayersInLobby.Count && !isGameStarted) {StartTheGame();}
 		}
 	}
 
@@ -247,6 +248,7 @@ public partial class LobbySimple : MonoBehaviour {
 
 	void StartTheGame(){
 		Debug.Log("START GAME");
+		isGameStarted = true;
 
 		LocalPlayer.CmdSpawnMyBase();
 

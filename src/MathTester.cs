@@ -98,6 +98,12 @@ public partial class MathTester : MonoBehaviour {
                     SpawnUnity();
                 }
 
+                if (numUnits >= maxUnit)
+                {
+                    StartCoroutine(Spawn());
+                    yield break;
+                }
+
                 yield return new WaitForSeconds(0.5f);
 
                 Spawner.localPosition = new Vector3(oldPos.x, 0, Spawner.localPosition.z);

@@ -103,7 +103,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.False(l.NetManager.One_PlayerReady || l.ReadyUP[0]);
     }
 
-    // job 8: all ready starts the game (base at the player, lobby gone); a lone ready player never starts
+    // job 8: all ready starts the game once (base at the player, lobby gone); a lone ready player never starts
     [Fact]
     public void LobbyAndField_GameStarts()
     {
@@ -112,7 +112,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.DoesNotContain("START GAME", Out.ToString());
         Assert.Empty(All<BaseSpawner>());
         Do("press ReadyOne", "join", "wait 0.2", "remote 2 CmdChangeBool_TWO true", "wait 0.1", "press ReadyOne", "wait 1.2");
-        Assert.Contains("START GAME", Out.ToString());
+        Assert.Single(Out.ToString().Split('\n'), l => l.Contains("START GAME"));
         Assert.Equal(Player(1).transform.position, Base(1).transform.position);
         Assert.Empty(All<LobbySimple>());
     }
@@ -198,16 +198,19 @@ public class LobbyAndFieldTests : GameTest
         Assert.Equal("cursorAimRed", Cur);
     }
 
-    // job 14: key U hides the unit health bars, again shows them
+    // job 14: key U hides the unit health bars, again shows them; a hero that spawns while they are hidden keeps its own
     [Fact]
     public void LobbyAndField_HealthBars()
     {
-        StartGame(6);
+        StartGame(3);
+        Do("key U", "wait 3");
+        Assert.True(One<Hero>(_ => true).GetComponent<Health>().healthBarGO.activeSelf);
         var bars = Units(1).Select(u => u.GetComponent<Health>().healthBarGO).ToArray();
-        Do("key U");
         Assert.All(bars, g => Assert.False(g.activeSelf));
         Do("key U");
         Assert.All(bars, g => Assert.True(g.activeSelf));
+        Do("key U");
+        Assert.All(bars, g => Assert.False(g.activeSelf));
     }
 
     // job 33: the FPS label in scene 1
