@@ -159,16 +159,17 @@ public partial class Click : NetworkBehaviour
                         {
                             if (selectedObject.Count > 0)
                             {
-
+                                int count = 0;
                                 foreach (GameObject unit in selectedObject)
                                 {
                                     if (unit != null)
                                     {
                                         total = total + unit.transform.position;
+                                        count++;
                                     }
                                 }
 
-                                Vector3 offset = total / selectedObject.Count;
+                                Vector3 offset = total / count;
 
                                 if (Input.GetKey(KeyCode.LeftAlt))
                                 {
@@ -205,7 +206,7 @@ public partial class Click : NetworkBehaviour
 
                             Health TheHealthbar = hit2.collider.GetComponent<Health>();
                             print("Attack_rayhit");
-                            if (TheHealthbar.TeamH != TeamClick)
+                            if (TheHealthbar != null && TheHealthbar.TeamH != TeamClick)
                             {
                                 print("Attack");
                                 foreach (GameObject unit in selectedObject)
@@ -314,7 +315,7 @@ public partial class Click : NetworkBehaviour
                         RaycastHit hitSpell;
                         Ray raySpell = Camera.main.ScreenPointToRay(Input.mousePosition);
 
-                        if (Physics.Raycast(raySpell, out hitSpell, float.PositiveInfinity, clickAbleLayer))
+                        if (Physics.Raycast(raySpell, out hitSpell, float.PositiveInfinity, clickAbleLayer) && hitSpell.collider.GetComponent<Health>() != null)
                         {
 
                             Health TheHealth = hitSpell.collider.GetComponent<Health>();
@@ -541,7 +542,7 @@ public partial class Click : NetworkBehaviour
         {
             if (unit != null)
             {
-                if (selectionBox.Contains(Camera.main.WorldToViewportPoint(unit.transform.position), true))
+                if (selectionBox.Contains(Camera.main.WorldToViewportPoint(unit.transform.position), true) && !selectedObject.Contains(unit))
                 {
                     //add to List, UI, ChangeBool, Call Selec Function
 
@@ -561,7 +562,7 @@ public partial class Click : NetworkBehaviour
 
         if (myHeroClick)
         {
-            if (selectionBox.Contains(Camera.main.WorldToViewportPoint(myHeroClick.transform.position), true))
+            if (selectionBox.Contains(Camera.main.WorldToViewportPoint(myHeroClick.transform.position), true) && !selectedObject.Contains(myHeroClick))
             {
                 selectedObject.Add(myHeroClick);
                 ui_selectionRef.AddUnitToUI(myHeroClick);
@@ -574,7 +575,7 @@ public partial class Click : NetworkBehaviour
         {
             foreach (GameObject unit in unitToRemove)
             {
-                selectedObject.Remove(unit);
+                selectableObjects.Remove(unit);
 
                 ui_selectionRef.RemoveUnitToUI(unit);
 
@@ -607,12 +608,14 @@ public partial class Click : NetworkBehaviour
         ClearSelection();
         foreach (GameObject unit in selectableObjects)
         {
-            selectedObject.Add(unit);
-            unit.GetComponent<Unit>().CurrentlySelected = true;
-            unit.GetComponent<Unit>().ClickMe();
+            if (unit != null)
+            {
+                selectedObject.Add(unit);
+                unit.GetComponent<Unit>().CurrentlySelected = true;
+                unit.GetComponent<Unit>().ClickMe();
 
-            ui_selectionRef.AddUnitToUI(unit);
-
+                ui_selectionRef.AddUnitToUI(unit);
+            }
         }
     }
 
@@ -620,15 +623,17 @@ public partial class Click : NetworkBehaviour
     {
         if (selectedObject.Count > 0)
         {
+            int count = 0;
             foreach (GameObject unit in selectedObject)
             {
                 if (unit != null)
                 {
                     total = total + unit.transform.position;
+                    count++;
                 }
             }
 
-            Vector3 offset = total / selectedObject.Count;
+            Vector3 offset = total / count;
 
             foreach (GameObject unit in selectedObject)
             {
@@ -648,15 +653,17 @@ public partial class Click : NetworkBehaviour
     {
         if (selectedObject.Count > 0)
         {
+            int count = 0;
             foreach (GameObject unit in selectedObject)
             {
                 if (unit != null)
                 {
                     total = total + unit.transform.position;
+                    count++;
                 }
             }
 
-            Vector3 offset = total / selectedObject.Count;
+            Vector3 offset = total / count;
 
             foreach (GameObject unit in selectedObject)
             {

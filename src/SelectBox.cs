@@ -28,6 +28,10 @@ public partial class SelectBox : MonoBehaviour
             {
                 startPos = hit.point;
             }
+            else
+            {
+                startPos = Camera.main.ScreenPointToRay(Input.mousePosition).origin;
+            }
         }
 
         if (Input.GetMouseButtonUp(0))

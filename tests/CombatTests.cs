@@ -266,6 +266,30 @@ public class CombatTests : GameTest
         Near(Mid(u.Where(g => g).ToArray()), new Vector3(-5, 0, -10));
     }
 
+    [Fact] // rule: a unit killed before it registers stays listed once destroyed: orders (ground, minimap attack-move, minimap) centre on the live units; a double-click skips it
+    public void Combat_Rule_DestroyedEntry()
+    {
+        S();
+        var k = Us(2)[0];
+        H(Us(1)[0]).RpcTakeDamage(99, k);
+        Unit n = null;
+        Until(() => (n = All<Unit>().FirstOrDefault(u => u.TeamU == 1 && !u.isHeroU && !H(u.gameObject).isDead && !Us(1).Contains(u.gameObject))) != null);
+        H(n.gameObject).RpcTakeDamage(99, k);
+        Do("wait 0.6");
+        var u = Us(1).Where(g => g != n.gameObject).ToArray();
+        PointAt(u[0].transform.position);
+        Do("click 0", "click 0", "wait 2", "mouse 500 300", "click 1", "wait 4");
+        Assert.Contains(C(1).selectedObject, g => !g);
+        Near(Mid(u), new Vector3(-5, 0, -10));
+        Do("hold LeftAlt", "mouse 746 63", "click 1", "release LeftAlt", "wait 6");
+        Near(Mid(u), new Vector3(5, 0, 2.5f));
+        Do("mouse 740 60", "click 1", "wait 4");
+        Near(Mid(u), Vector3.zero);
+        PointAt(u[0].transform.position);
+        Do("wait 0.6", "click 0", "click 0");
+        Assert.Equal(u, C(1).selectedObject);
+    }
+
     [Fact] // rule (Unit): chase out of range, hit every 100/attackSpeed s within AttackRange + sizeRange; buffs, upgrades; a move drops the target; the dead do nothing
     public void Combat_Rule_UnitAttack()
     {
