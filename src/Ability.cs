@@ -4,7 +4,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public abstract partial class Ability : ScriptableObject
+public abstract class Ability : ScriptableObject
 {
     public int BookCost;
     public Sprite AbilitySprite;

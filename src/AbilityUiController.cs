@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 
-public partial class AbilityUiController : MonoBehaviour
+public class AbilityUiController : MonoBehaviour
 {
     public ThePlayer ThePlayerRef;
     public Hero HeroRef;

@@ -6,7 +6,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class Ability_BtnScript : MonoBehaviour
+public class Ability_BtnScript : MonoBehaviour
 {
     //Buttton Controller varibles
     public int ButtonInt;

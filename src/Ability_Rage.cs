@@ -5,7 +5,7 @@
 using UnityEngine;
 
 [CreateAssetMenu(menuName = "Ability/Rage")]
-public partial class Ability_Rage : Ability
+public class Ability_Rage : Ability
 {
     Rage_Ability RA;
     Hero heror;

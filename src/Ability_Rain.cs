@@ -5,7 +5,7 @@
 using UnityEngine;
 
 [CreateAssetMenuAttribute(menuName = "Ability/Rain")]
-public partial class Ability_Rain : Ability
+public class Ability_Rain : Ability
 {
     Rain_Ability rnAbl;
     Hero heror;

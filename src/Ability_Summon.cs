@@ -4,7 +4,7 @@
  */
 using UnityEngine;
 [CreateAssetMenuAttribute(menuName = "Ability/Summon")]
-public partial class Ability_Summon : Ability
+public class Ability_Summon : Ability
 {
     Summon_Ability sumBili;
     Hero heror;

@@ -5,7 +5,7 @@
 using UnityEngine;
 
 [CreateAssetMenuAttribute(menuName = "Ability/Swipe")]
-public partial class Ability_Swipe : Ability
+public class Ability_Swipe : Ability
 {
     Swipe_Ability swipAbl;
     Hero heror;

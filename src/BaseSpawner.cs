@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using System.Diagnostics;
 
-public partial class BaseSpawner : NetworkBehaviour {
+public class BaseSpawner : NetworkBehaviour {
     [SyncVar] public int Team;
     public string RaceHeroName;
     public ThePlayer playerRef;

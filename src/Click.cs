@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
 
-public partial class Click : NetworkBehaviour
+public class Click : NetworkBehaviour
 {
     public enum CursorState
     {

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using UnityEngine.Networking;
 using UnityEngine.AI;
 
-public partial class Health : NetworkBehaviour
+public class Health : NetworkBehaviour
 {
     public enum UnitType
     {

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public partial class Hero : NetworkBehaviour
+public class Hero : NetworkBehaviour
 {
     public int max_Mana;
     public int Cur_Mana { get; private set; }

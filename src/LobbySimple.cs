@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class LobbySimple : MonoBehaviour {
+public class LobbySimple : MonoBehaviour {
 
 	public LobbyNetworkManager NetManager;
 

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public partial class MathTester : MonoBehaviour {
+public class MathTester : MonoBehaviour {
     public bool isProducing;
     public TestColider TestColi;
 

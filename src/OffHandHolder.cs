@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-public partial class OffHandHolder : MonoBehaviour
+public class OffHandHolder : MonoBehaviour
 {
     public OffHand EquiptedOffHand;
     public int armor_Modifier = 0;

@@ -3,7 +3,7 @@ using System.Collections;
 using UnityEngine.Networking;
 using System.Collections.Generic;
 
-public partial class Projectile : NetworkBehaviour 
+public class Projectile : NetworkBehaviour 
 {
     public float moveSpeed;
     public int AmountH = 0;

@@ -2,7 +2,7 @@ using UnityEngine.Networking;
 using UnityEngine;
 
 
-public partial class Rain_Ability : NetworkBehaviour {
+public class Rain_Ability : NetworkBehaviour {
 
     Unit UnitRef;
     Hero HeroRef;

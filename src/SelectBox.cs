@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class SelectBox : MonoBehaviour
+public class SelectBox : MonoBehaviour
 {
 
     [SerializeField]

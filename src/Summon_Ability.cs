@@ -2,7 +2,7 @@ using UnityEngine.Networking;
 using UnityEngine;
 
 
-public partial class Summon_Ability : NetworkBehaviour {
+public class Summon_Ability : NetworkBehaviour {
 
 
     Unit UnitRef;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 
-public partial class Swipe_Ability : NetworkBehaviour {
+public class Swipe_Ability : NetworkBehaviour {
     Hero HeroRef;
     Health HealthRef;
     private ThePlayer _playerRef;

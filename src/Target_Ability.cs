@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 
-public partial class Target_Ability : NetworkBehaviour {
+public class Target_Ability : NetworkBehaviour {
     Unit UnitRef;
     Hero HeroRef;
     Health HealthRef;

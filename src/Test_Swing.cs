@@ -1,6 +1,6 @@
 using UnityEngine;
 
-public partial class Test_Swing : MonoBehaviour {
+public class Test_Swing : MonoBehaviour {
     public float TimeCounter;
     public float Speed;
 

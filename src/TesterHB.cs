@@ -6,7 +6,7 @@
 using UnityEngine;
 using UnityEngine.UI;
 
-public partial class TesterHB : MonoBehaviour
+public class TesterHB : MonoBehaviour
 {
     private int cur_health;
     public int max_health, amount;

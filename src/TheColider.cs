@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Networking;
 
-public partial class TheColider : MonoBehaviour {
+public class TheColider : MonoBehaviour {
 
     public int Final_Amount = 0;
     public int Team_coli = 0;

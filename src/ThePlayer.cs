@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.Networking;
 using UnityEngine.UI;
 
-public partial class ThePlayer : NetworkBehaviour {
+public class ThePlayer : NetworkBehaviour {
 
     [SyncVar]
     public int playerTeam = 0;

@@ -12,7 +12,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 
-public partial class UI_selection : MonoBehaviour
+public class UI_selection : MonoBehaviour
 {
     public delegate void BaseUpgMethode(); // used to set Delegate (call) methode.
 

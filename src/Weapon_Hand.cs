@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using System.Collections.Generic;
 
-public partial class Weapon_Hand : MonoBehaviour
+public class Weapon_Hand : MonoBehaviour
 {
     public Weapon EquiptedWeapon;
     public int attack_damageModifier = 0;
