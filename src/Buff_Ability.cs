@@ -213,7 +213,7 @@ public class Buff_Ability : NetworkBehaviour
     public void CmdBuffSpell()
     {
         Debug.Log("CmdBuffSpell");
-        base.StartCoroutine(SpellTheBuff());
+        StartCoroutine(SpellTheBuff());
     }
 
     IEnumerator SpellTheBuff()

@@ -182,7 +182,7 @@ public class Swipe_Ability : NetworkBehaviour {
 
     [Command]
     public void CmdSwipeSpell() {
-		GameObject newSwipe = Instantiate(Swiper, SpawnPoint.position, transform.rotation)as GameObject;
+		GameObject newSwipe = Instantiate(Swiper, SpawnPoint.position, transform.rotation);
 		NetworkServer.Spawn(newSwipe);
 		ColiderSys colRef = newSwipe.GetComponent<ColiderSys>();
 		colRef.theColi.Father = FatherRef;

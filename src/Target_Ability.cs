@@ -113,7 +113,7 @@ public class Target_Ability : NetworkBehaviour {
 
     [Command]//execiute on the server
     public void CmdTrgSpell(GameObject trg, GameObject prj,int amu, float spd, bool ish, bool hsH) {
-		GameObject spellBomb = Instantiate (Projectile, SpawnPoint.position, transform.rotation)as GameObject;
+		GameObject spellBomb = Instantiate (Projectile, SpawnPoint.position, transform.rotation);
 		NetworkServer.Spawn(spellBomb);
 		Projectile hitProj = spellBomb.GetComponent<Projectile>();
 		hitProj.RpcSpellMove (trg, Amount, prjSpd, isHealingSpell, hasExplo);
@@ -125,7 +125,7 @@ public class Target_Ability : NetworkBehaviour {
     
     [ClientRpc]//function executed on all clients
     public void RpcTrgSpell(GameObject trg, GameObject prj,int amu, float spd, bool ish, bool hsH) {
-        GameObject spellBomb = Instantiate(Projectile, SpawnPoint.position, transform.rotation)as GameObject;
+        GameObject spellBomb = Instantiate(Projectile, SpawnPoint.position, transform.rotation);
         NetworkServer.Spawn(spellBomb);
         Projectile hitProj = spellBomb.GetComponent<Projectile>();
         hitProj.RpcSpellMove(trg, amu, spd, ish, hsH);
