@@ -739,19 +739,4 @@ public class Click : NetworkBehaviour
         currentstate = CursorState.Normal;
 
     }
-
-    void UNetVersion()
-    {
-    }
-
-    public override bool OnSerialize(NetworkWriter writer, bool forceAll)
-    {
-        return false;
-    }
-
-
-    public override void OnDeserialize(NetworkReader reader, bool initialState)
-    {
-
-    }
 }

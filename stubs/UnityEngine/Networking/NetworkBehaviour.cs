@@ -10,8 +10,6 @@ namespace UnityEngine.Networking
     [AttributeUsage(AttributeTargets.Method)] public class ClientRpcAttribute : Attribute { }
     [AttributeUsage(AttributeTargets.Field)] public class SyncVarAttribute : Attribute { public string hook; }
 
-    public class NetworkWriter { }
-    public class NetworkReader { }
     public class NetworkStartPosition : MonoBehaviour { }
 
     public class NetworkConnection
@@ -36,8 +34,6 @@ namespace UnityEngine.Networking
         public bool isLocalPlayer => Id && Id.isLocalPlayer;
         public bool hasAuthority => Id && Id.hasAuthority;
         public NetworkConnection connectionToClient => Id ? Id.connectionToClient : null;
-        public virtual bool OnSerialize(NetworkWriter writer, bool initialState) => false;
-        public virtual void OnDeserialize(NetworkReader reader, bool initialState) { }
 
         const BindingFlags Flags = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
         static readonly Dictionary<Type, (FieldInfo f, MethodInfo m)[]> s_Hooks = new();
