@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UNET / UI / AI): NavMeshAgent (straight-line moves) and NavMeshSurface. Not the engine.
+// Stand-in for the Unity engine: NavMeshAgent (straight-line moves) and NavMeshSurface. Not the engine.
 namespace UnityEngine.AI
 {
     public class NavMeshAgent : Behaviour

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UNET / UI / AI): UNET attributes, NetworkBehaviour, NetworkIdentity and small types. Not the engine.
+// Stand-in for the Unity engine: UNET attributes, NetworkBehaviour, NetworkIdentity and small types. Not the engine.
 using System;
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UNET / UI / AI): NetworkServer, NetworkClient and NetworkManager in one process. Not the engine.
+// Stand-in for the Unity engine: NetworkServer, NetworkClient and NetworkManager in one process. Not the engine.
 using System.Collections.Generic;
 using System.Reflection;
 using UnityEngine.Networking.Match;

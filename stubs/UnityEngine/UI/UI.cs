@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UNET / UI / AI): UI graphics, button, canvas and raycaster. Not the engine.
+// Stand-in for the Unity engine: UI graphics, button, canvas and raycaster. Not the engine.
 using System;
 using System.Collections.Generic;
 using UnityEngine.Events;

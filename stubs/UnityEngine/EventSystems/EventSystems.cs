@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UNET / UI / AI): EventSystem, pointer data and raycast results. Not the engine.
+// Stand-in for the Unity engine: EventSystem, pointer data and raycast results. Not the engine.
 using System.Collections.Generic;
 using UnityEngine.UI;
 

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UNET / UI / AI): UnityAction and UnityEvent. Not the engine.
+// Stand-in for the Unity engine: UnityAction and UnityEvent. Not the engine.
 using System;
 using System.Collections.Generic;
 
