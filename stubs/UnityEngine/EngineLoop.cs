@@ -18,10 +18,10 @@ namespace UnityEngine
         internal static int queuedScene = -1;
         static int defer;
         static readonly HashSet<GameObject> pending = new HashSet<GameObject>();
-        static readonly List<Coroutine> cos = new List<Coroutine>();
-        static readonly List<Inv> invokes = new List<Inv>();
+        static readonly List<Coroutine> coroutines = new List<Coroutine>();
+        static readonly List<Invocation> invokes = new List<Invocation>();
         static readonly List<(Object o, float at)> doomed = new List<(Object, float)>();
-        class Inv { public MonoBehaviour mb; public string name; public float at, rate; public int frame; public bool dead; }
+        class Invocation { public MonoBehaviour mb; public string name; public float at, rate; public int frame; public bool dead; }
 
         public static GameObject CreatePrefab(string name) => new GameObject(name, false, false);
 
@@ -42,7 +42,7 @@ namespace UnityEngine
                 foreach (var m in ms) if (m.running && !m.started) { m.started = true; Send(m, "Start"); }
                 foreach (var m in ms) if (m.running && m.started) Send(m, "Update");
                 foreach (var m in ms) if (m.running && m.started) Send(m, "LateUpdate");
-                foreach (var c in cos.ToArray())
+                foreach (var c in coroutines.ToArray())
                 {
                     if (c.done) continue;
                     if (c.owner.destroyed || !c.owner.go.activeInHierarchy) Finish(c);
@@ -84,7 +84,7 @@ namespace UnityEngine
         {
             foreach (var g in objects.ToArray()) if (g.tr.par is null) Kill(g);
             foreach (var g in objects.ToArray()) Kill(g);
-            cos.Clear(); invokes.Clear(); doomed.Clear(); pending.Clear();
+            coroutines.Clear(); invokes.Clear(); doomed.Clear(); pending.Clear();
             Physics.contacts.Clear();
             queuedScene = -1;
             Networking.NetworkServer.ResetState();
@@ -131,7 +131,7 @@ namespace UnityEngine
             bool live = g.inScene && g.activeInHierarchy && !m.destroyed && !g.dying, on = live && m.on;
             if (on && !m.running) { m.running = true; Send(m, "OnEnable"); }
             else if (!on && m.running) { m.running = false; Send(m, "OnDisable"); }
-            if (!live) StopCos(c => c.owner == m);
+            if (!live) StopCoroutines(c => c.owner == m);
         }
 
         static void Flush()
@@ -178,14 +178,14 @@ namespace UnityEngine
             try
             {
                 var r = mi.Invoke(o, BindingFlags.DoNotWrapExceptions, null, args, null);
-                if (name == "Start" && r is IEnumerator e && o is MonoBehaviour m) StartCo(m, e, null);
+                if (name == "Start" && r is IEnumerator e && o is MonoBehaviour m) StartCoroutine(m, e, null);
             }
             catch (Exception e) { Debug.LogError(e); }
             return true;
         }
 
         // ---- coroutines and invokes ----
-        internal static Coroutine StartCo(MonoBehaviour m, IEnumerator e, string method)
+        internal static Coroutine StartCoroutine(MonoBehaviour m, IEnumerator e, string method)
         {
             var c = new Coroutine { owner = m, routine = e };
             if (e == null || m.destroyed || !m.go.inScene || !m.go.activeInHierarchy)
@@ -194,7 +194,7 @@ namespace UnityEngine
                 c.done = true;
                 return c;
             }
-            cos.Add(c);
+            coroutines.Add(c);
             Advance(c);
             return c;
         }
@@ -211,14 +211,14 @@ namespace UnityEngine
             if (c.done) return;
             c.frame = FrameCount + 1;
             c.at = y is WaitForSeconds w ? Time.time + w.seconds : 0;
-            c.wait = y as Coroutine ?? (y is IEnumerator n ? StartCo(c.owner, n, null) : null);
+            c.wait = y as Coroutine ?? (y is IEnumerator n ? StartCoroutine(c.owner, n, null) : null);
         }
 
-        static void Finish(Coroutine c) { c.done = true; cos.Remove(c); }
-        internal static void StopCos(Func<Coroutine, bool> which) { foreach (var c in cos.Where(which).ToList()) Finish(c); }
+        static void Finish(Coroutine c) { c.done = true; coroutines.Remove(c); }
+        internal static void StopCoroutines(Func<Coroutine, bool> which) { foreach (var c in coroutines.Where(which).ToList()) Finish(c); }
 
         internal static void AddInvoke(MonoBehaviour m, string name, float t, float rate) =>
-            invokes.Add(new Inv { mb = m, name = name, at = Time.time + t, rate = rate, frame = FrameCount + 1 });
+            invokes.Add(new Invocation { mb = m, name = name, at = Time.time + t, rate = rate, frame = FrameCount + 1 });
         internal static void CancelInvoke(MonoBehaviour m, string name) { foreach (var v in invokes) if (v.mb == m && (name == null || v.name == name)) v.dead = true; }
 
         // ---- destroy ----
@@ -239,7 +239,7 @@ namespace UnityEngine
                 {
                     if (m.running) { m.running = false; Send(m, "OnDisable"); }
                     if (m.awoken) Send(m, "OnDestroy");
-                    StopCos(x => x.owner == m);
+                    StopCoroutines(x => x.owner == m);
                     CancelInvoke(m, null);
                 }
                 c.go.comps.Remove(c);
@@ -262,7 +262,7 @@ namespace UnityEngine
             g.tr.par = null;
             foreach (var x in all) { x.destroyed = true; foreach (var c in x.comps) c.destroyed = true; }
             objects.RemoveAll(x => x.destroyed);
-            StopCos(c => c.owner.destroyed);
+            StopCoroutines(c => c.owner.destroyed);
             foreach (var v in invokes) if (v.mb.destroyed) v.dead = true;
         }
 
@@ -288,7 +288,7 @@ namespace UnityEngine
                 root = Make(src, map);
                 foreach (var kv in map)
                 {
-                    if (kv.Key is Transform a) { var b = (Transform)kv.Value; b.lp = a.lp; b.lr = a.lr; b.ls = a.ls; }
+                    if (kv.Key is Transform a) { var b = (Transform)kv.Value; b.localPos = a.localPos; b.localRot = a.localRot; b.localScale = a.localScale; }
                     if (kv.Key is Behaviour x) ((Behaviour)kv.Value).on = x.on;
                     if (kv.Key is Component) Copy(kv.Key, kv.Value, map, 0);
                 }
@@ -323,23 +323,23 @@ namespace UnityEngine
             for (var k = t; k != null && k != typeof(object) && k != typeof(Object) && k != typeof(Component) && k != typeof(Behaviour)
                      && k != typeof(MonoBehaviour) && k != typeof(ScriptableObject) && k != typeof(Transform); k = k.BaseType)
                 foreach (var fi in k.GetFields(BindingFlags.DeclaredOnly | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
-                    if (!fi.IsDefined(typeof(NonSerializedAttribute)) && !fi.IsInitOnly && (fi.IsPublic || fi.IsDefined(typeof(SerializeField))) && Serial(fi.FieldType))
+                    if (!fi.IsDefined(typeof(NonSerializedAttribute)) && !fi.IsInitOnly && (fi.IsPublic || fi.IsDefined(typeof(SerializeField))) && IsSerializable(fi.FieldType))
                         l.Add(fi);
             return fields[t] = l.ToArray();
         }
 
-        static bool Serial(Type t) =>
+        static bool IsSerializable(Type t) =>
             t.IsValueType || t == typeof(string) || typeof(Object).IsAssignableFrom(t)
-            || (t.IsArray && t.GetArrayRank() == 1 && Serial(t.GetElementType()))
-            || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && Serial(t.GetGenericArguments()[0]))
+            || (t.IsArray && t.GetArrayRank() == 1 && IsSerializable(t.GetElementType()))
+            || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>) && IsSerializable(t.GetGenericArguments()[0]))
             || (t.IsClass && !t.IsAbstract && t.IsDefined(typeof(SerializableAttribute), false) && !typeof(Delegate).IsAssignableFrom(t) && !(t.Namespace ?? "").StartsWith("System"));
 
         static void Copy(object from, object to, Dictionary<Object, Object> map, int depth)
         {
-            foreach (var f in Fields(from.GetType())) f.SetValue(to, Dup(f.GetValue(from), map, depth));
+            foreach (var f in Fields(from.GetType())) f.SetValue(to, Duplicate(f.GetValue(from), map, depth));
         }
 
-        static object Dup(object v, Dictionary<Object, Object> map, int depth)
+        static object Duplicate(object v, Dictionary<Object, Object> map, int depth)
         {
             if (v is null || v is string || v.GetType().IsValueType) return v;
             if (v is Object o) return map.TryGetValue(o, out var n) ? n : o;
@@ -347,13 +347,13 @@ namespace UnityEngine
             if (v is Array a)
             {
                 var r = (Array)a.Clone();
-                for (int i = 0; i < r.Length; i++) r.SetValue(Dup(a.GetValue(i), map, depth + 1), i);
+                for (int i = 0; i < r.Length; i++) r.SetValue(Duplicate(a.GetValue(i), map, depth + 1), i);
                 return r;
             }
             if (v is IList list)
             {
                 var r = (IList)Activator.CreateInstance(v.GetType());
-                foreach (var x in list) r.Add(Dup(x, map, depth + 1));
+                foreach (var x in list) r.Add(Duplicate(x, map, depth + 1));
                 return r;
             }
             var t = v.GetType();

@@ -8,22 +8,22 @@ namespace UnityEngine
     {
         internal Transform par;
         internal List<Transform> kids = new List<Transform>();
-        internal Vector3 lp, ls = Vector3.one;
-        internal Quaternion lr = Quaternion.identity;
+        internal Vector3 localPos, localScale = Vector3.one;
+        internal Quaternion localRot = Quaternion.identity;
 
-        public Vector3 localPosition { get => lp; set => lp = value; }
-        public Vector3 localEulerAngles { get => lr.eulerAngles; set => lr = Quaternion.Euler(value); }
-        public Vector3 position { get => par is null ? lp : par.TransformPoint(lp); set => lp = par is null ? value : par.InverseTransformPoint(value); }
-        public Quaternion rotation { get => par is null ? lr : par.rotation * lr; set => lr = par is null ? value : Quaternion.Inverse(par.rotation) * value; }
+        public Vector3 localPosition { get => localPos; set => localPos = value; }
+        public Vector3 localEulerAngles { get => localRot.eulerAngles; set => localRot = Quaternion.Euler(value); }
+        public Vector3 position { get => par is null ? localPos : par.TransformPoint(localPos); set => localPos = par is null ? value : par.InverseTransformPoint(value); }
+        public Quaternion rotation { get => par is null ? localRot : par.rotation * localRot; set => localRot = par is null ? value : Quaternion.Inverse(par.rotation) * value; }
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
 
-        public Vector3 TransformPoint(Vector3 p) { var v = lr * Vector3.Scale(ls, p) + lp; return par is null ? v : par.TransformPoint(v); }
+        public Vector3 TransformPoint(Vector3 p) { var v = localRot * Vector3.Scale(localScale, p) + localPos; return par is null ? v : par.TransformPoint(v); }
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             if (!(par is null)) p = par.InverseTransformPoint(p);
-            var v = Quaternion.Inverse(lr) * (p - lp);
-            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+            var v = Quaternion.Inverse(localRot) * (p - localPos);
+            return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
@@ -49,7 +49,7 @@ namespace UnityEngine
 
         internal void ReplaceWith(Transform t)
         {
-            t.go = go; t.lp = lp; t.lr = lr; t.ls = ls; t.par = par; t.kids = kids;
+            t.go = go; t.localPos = localPos; t.localRot = localRot; t.localScale = localScale; t.par = par; t.kids = kids;
             if (!(par is null)) par.kids[par.kids.IndexOf(this)] = t;
             foreach (var k in kids) k.par = t;
             go.comps[go.comps.IndexOf(this)] = t;
