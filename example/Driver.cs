@@ -11,7 +11,7 @@ using Object = UnityEngine.Object;
 
 public static class Driver
 {
-    static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+    static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
     public static void Line(string line, TextWriter o)
     {
@@ -21,11 +21,11 @@ public static class Driver
         {
             switch (a[0])
             {
-                case "wait": EngineLoop.Run(F(a[1])); break;
+                case "wait": EngineLoop.Run(ParseFloat(a[1])); break;
                 case "key": Key(a[1], true); EngineLoop.Step(); Key(a[1], false); EngineLoop.Step(); break;
                 case "hold": Key(a[1], true); break;
                 case "release": Key(a[1], false); break;
-                case "mouse": Input.SetMousePosition(new Vector3(F(a[1]), F(a[2]), 0)); break;
+                case "mouse": Input.SetMousePosition(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0)); break;
                 case "down": Input.SetMouseButton(int.Parse(a[1]), true); break;
                 case "up": Input.SetMouseButton(int.Parse(a[1]), false); break;
                 case "click":
@@ -48,7 +48,7 @@ public static class Driver
         }
     }
 
-    static float F(string s) => float.Parse(s, Inv);
+    static float ParseFloat(string s) => float.Parse(s, Invariant);
 
     static void Key(string k, bool down) => Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), down);
 
@@ -74,7 +74,7 @@ public static class Driver
             var ps = m.GetParameters();
             var args = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
-                args[i] = Convert.ChangeType(a[3 + i], ps[i].ParameterType, Inv);
+                args[i] = Convert.ChangeType(a[3 + i], ps[i].ParameterType, Invariant);
             NetworkServer.RunCommand(c, a[2], args);
             return;
         }
@@ -86,24 +86,24 @@ public static class Driver
         o.WriteLine("cursor " + (Cursor.current != null ? Cursor.current.name : "none"));
         foreach (var l in GUI.labels) o.WriteLine("label " + l);
         foreach (var t in Object.FindObjectsOfType<Text>())
-            if (t.enabled && t.gameObject.activeInHierarchy) o.WriteLine("text " + Path(t.transform) + " \"" + t.text + "\" " + C(t.color));
+            if (t.enabled && t.gameObject.activeInHierarchy) o.WriteLine("text " + Path(t.transform) + " \"" + t.text + "\" " + FormatColor(t.color));
         foreach (var i in Object.FindObjectsOfType<Image>())
             if (i.enabled && i.gameObject.activeInHierarchy)
-                o.WriteLine("image " + Path(i.transform) + " " + N(i.fillAmount) + " " + C(i.color) + (i.sprite != null ? " " + i.sprite.name : ""));
+                o.WriteLine("image " + Path(i.transform) + " " + FormatNumber(i.fillAmount) + " " + FormatColor(i.color) + (i.sprite != null ? " " + i.sprite.name : ""));
         var cam = Camera.main;
         foreach (var c in Object.FindObjectsOfType<Collider>())
         {
             if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
             var p = cam != null ? cam.WorldToScreenPoint(c.transform.position) : c.transform.position;
             var h = c.GetComponent<Health>();
-            o.WriteLine("collider " + Path(c.transform) + " " + p.x.ToString("0", Inv) + "," + p.y.ToString("0", Inv)
+            o.WriteLine("collider " + Path(c.transform) + " " + p.x.ToString("0", Invariant) + "," + p.y.ToString("0", Invariant)
                 + (h != null ? " team " + h.TeamH + " hp " + h.cur_health + "/" + h.max_health : ""));
         }
     }
 
-    static string N(float f) => f.ToString("0.##", Inv);
+    static string FormatNumber(float f) => f.ToString("0.##", Invariant);
 
-    static string C(Color c) => "(" + N(c.r) + "," + N(c.g) + "," + N(c.b) + "," + N(c.a) + ")";
+    static string FormatColor(Color c) => "(" + FormatNumber(c.r) + "," + FormatNumber(c.g) + "," + FormatNumber(c.b) + "," + FormatNumber(c.a) + ")";
 
     static string Path(Transform t)
     {

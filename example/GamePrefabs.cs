@@ -46,38 +46,38 @@ public static partial class Scenes
         tc.isTrigger = true; tc.radius = 1.5f;
         cs.theColi = tc.gameObject.AddComponent<TheColider>();
 
-        var zombie = Mob("Zombie", Health.UnitType.Unit, 30, 0, 5, 10, 4, 100, 2, null);
+        var zombie = UnitPrefab("Zombie", Health.UnitType.Unit, 30, 0, 5, 10, 4, 100, 2, null);
         zombie.AddComponent<Summon_Unit>();
-        var summoned = Mob("Summoned", Health.UnitType.Unit, 40, 0, 5, 10, 6, 100, 2, zombie);
+        var summoned = UnitPrefab("Summoned", Health.UnitType.Unit, 40, 0, 5, 10, 6, 100, 2, zombie);
         summoned.AddComponent<Summon_Unit>();
 
         // The Undead hero heals where the others harm: healing Target, Rain, Swipe and Buff.
         List<Ability> Abilities(bool heal)
         {
-            var target = Abi<Ability_Target>("Target", 1);
+            var target = NewAbility<Ability_Target>("Target", 1);
             target.Amount = 15; target.ManaCost = 15; target.ProjectileSpeed = 15; target.hasHitEffect = true; target.isHealing = heal;
             target.projectile = proj; target.castingPs = cast;
-            var rainA = Abi<Ability_Rain>("Rain", 1);
+            var rainA = NewAbility<Ability_Rain>("Rain", 1);
             rainA.Amount = 3; rainA.Damage = 10; rainA.Durration = 3; rainA.ManaCost = 20; rainA.Rain = rain; rainA.castingPs = cast; rainA.isHealing = heal;
-            var summon = Abi<Ability_Summon>("Summon", 1);
+            var summon = NewAbility<Ability_Summon>("Summon", 1);
             summon.ManaCost = 30; summon.hasCastingTime = true; summon.CastingTime = 1; summon.RepeatTime = 1; summon.LifeDrain = 2;
             summon.SummoneUnit = summoned; summon.SummonPs = Fx("SummonFx"); summon.castingPs = cast;
-            var swipeA = Abi<Ability_Swipe>("Swipe", 1);
+            var swipeA = NewAbility<Ability_Swipe>("Swipe", 1);
             swipeA.Amount = 15; swipeA.ManaCost = 15; swipeA.Angle = 120; swipeA.TimeToSwipe = .5f; swipeA.SwipeGo = swipe; swipeA.castingPs = cast; swipeA.isHealing = heal;
-            var buff = Abi<Ability_Buff>("Buff", 1);
+            var buff = NewAbility<Ability_Buff>("Buff", 1);
             buff.Buff = heal ? Ability_Buff.BuffType.Healing : Ability_Buff.BuffType.Offence; buff.Damage_Modifier = 3; buff.AttackSpeed_Modifier = 20;
             buff.RegenAmount_Modifier = 2; buff.RegenTime_Modifier = 20; buff.ManaCost = 20; buff.Duration = 2.5f;
-            var rage = Abi<Ability_Rage>("Rage", 2);
+            var rage = NewAbility<Ability_Rage>("Rage", 2);
             rage.DamageModifier = 5; rage.AttackSpeedModifier = 50; rage.ManaCost = 20; rage.Duration = 2.5f; rage.HandsParticleEffect = cast;
             return new List<Ability> { target, rainA, summon, swipeA, buff, rage };
         }
         var harming = Abilities(false);
 
         var weapon = ScriptableObject.CreateInstance<Weapon>();
-        weapon.name = "Sword"; weapon.icon = Spr("Sword"); weapon.WeaponDamage = 2; weapon.WeaponSpeed = 10;
+        weapon.name = "Sword"; weapon.icon = BlankSprite("Sword"); weapon.WeaponDamage = 2; weapon.WeaponSpeed = 10;
         weapon.TheWeapon = Weapon.WeaponType.Standard;
         var offHand = ScriptableObject.CreateInstance<OffHand>();
-        offHand.name = "Shield"; offHand.icon = Spr("Shield"); offHand.Armor = 2; offHand.TheOffHand = OffHand.OffHandType.Standard;
+        offHand.name = "Shield"; offHand.icon = BlankSprite("Shield"); offHand.Armor = 2; offHand.TheOffHand = OffHand.OffHandType.Standard;
         var ding = Fx("DingFx");
 
         string[] races = { "Human", "Orc", "Undead" }, heroes = { "Knight", "Warlord", "Lich" };
@@ -86,7 +86,7 @@ public static partial class Scenes
         {
             var units = new GameObject[3];
             for (int l = 0; l < 3; l++)
-                units[l] = Mob(races[r] + "Unit" + l, Health.UnitType.Unit, 30 + 10 * l, l, 5, 10, 5 + l, 100, l == 1 ? 6 : 2, zombie);
+                units[l] = UnitPrefab(races[r] + "Unit" + l, Health.UnitType.Unit, 30 + 10 * l, l, 5, 10, 5 + l, 100, l == 1 ? 6 : 2, zombie);
             bases[r] = Base(races[r] + "Base", heroes[r], HeroPrefab(races[r] + "Hero", r == 2 ? Abilities(true) : harming, weapon, offHand, ding), units);
         }
 
@@ -98,25 +98,25 @@ public static partial class Scenes
         var click = player.AddComponent<Click>();
         Set(click, "clickAbleLayer", Layer8);
         click.delay = .5f;
-        click.cursorWhite = Tex("cursorWhite"); click.cursorGreen = Tex("cursorGreen"); click.cursorRed = Tex("cursorRed");
-        click.cursorAimRed = Tex("cursorAimRed"); click.cursorAimGreen = Tex("cursorAimGreen");
+        click.cursorWhite = BlankTexture("cursorWhite"); click.cursorGreen = BlankTexture("cursorGreen"); click.cursorRed = BlankTexture("cursorRed");
+        click.cursorAimRed = BlankTexture("cursorAimRed"); click.cursorAimGreen = BlankTexture("cursorAimGreen");
         return player;
     }
 
-    static T Abi<T>(string n, int books) where T : Ability
+    static T NewAbility<T>(string n, int books) where T : Ability
     {
         var a = ScriptableObject.CreateInstance<T>();
-        a.name = n; a.BookCost = books; a.AbilitySprite = Spr(n); a.AbilityCooldown = 3;
+        a.name = n; a.BookCost = books; a.AbilitySprite = BlankSprite(n); a.AbilityCooldown = 3;
         return a;
     }
 
     // Health with its bars, sounds, light, popup text and buff mark.
-    static Health Hp(GameObject g, Health.UnitType cls, int hp, int armor, int regenTime, int gold, int exp, float size)
+    static Health AddHealth(GameObject g, Health.UnitType cls, int hp, int armor, int regenTime, int gold, int exp, float size)
     {
         g.AddComponent<AudioSource>();
         var h = g.AddComponent<Health>();
         h.HealthClass = cls; h.max_health = hp; h.gold = gold; h.exp = exp; h.sizeRange = size;
-        h.armor = St(armor); h.healthRegenTime = St(regenTime); h.healthRegenAmount = St(1);
+        h.armor = NewStat(armor); h.healthRegenTime = NewStat(regenTime); h.healthRegenAmount = NewStat(1);
         h.smoothTime = .1f; h.Delay = .5f;
         h.UnitLight = g.AddComponent<Light>();
         h.hitSound = new[] { Clip("Hit1"), Clip("Hit2") }; h.ArrowHit = Clip("ArrowHit"); h.deathSound = Clip("Death");
@@ -136,7 +136,7 @@ public static partial class Scenes
         return h;
     }
 
-    static GameObject Mob(string n, Health.UnitType cls, int hp, int armor, int gold, int exp, int dmg, int speed, float range, GameObject zombie)
+    static GameObject UnitPrefab(string n, Health.UnitType cls, int hp, int armor, int gold, int exp, int dmg, int speed, float range, GameObject zombie)
     {
         var g = Prefab(n);
         g.layer = 8;
@@ -145,10 +145,10 @@ public static partial class Scenes
         g.AddComponent<Rigidbody>().isKinematic = true;
         var agent = g.AddComponent<NavMeshAgent>();
         g.AddComponent<Animator>();
-        Hp(g, cls, hp, armor, 20, gold, exp, .5f).ZombieGO = zombie;
+        AddHealth(g, cls, hp, armor, 20, gold, exp, .5f).ZombieGO = zombie;
         var u = g.AddComponent<Unit>();
         u.isHeroU = cls == Health.UnitType.Hero; u.isRangeUnit = range > 3; u.AttackRange = range;
-        u.attackDamage = St(dmg); u.attackSpeed = St(speed); u.navMeshAgent = agent;
+        u.attackDamage = NewStat(dmg); u.attackSpeed = NewStat(speed); u.navMeshAgent = agent;
         u.selectedMarker = Go("Selected", g.transform);
         u.selectedMarker.AddComponent<Image>();
         u.selectedMarker.SetActive(false);
@@ -157,13 +157,13 @@ public static partial class Scenes
 
     static GameObject HeroPrefab(string n, List<Ability> abilities, Weapon weapon, OffHand offHand, GameObject ding)
     {
-        var g = Mob(n, Health.UnitType.Hero, 200, 1, 30, 20, 8, 100, 2.5f, null);
+        var g = UnitPrefab(n, Health.UnitType.Hero, 200, 1, 30, 20, 8, 100, 2.5f, null);
         var h = g.GetComponent<Health>();
-        h.healthRegenTime = St(25); h.healthRegenAmount = St(2);
+        h.healthRegenTime = NewStat(25); h.healthRegenAmount = NewStat(2);
         var hero = g.AddComponent<Hero>();
         hero.max_Mana = 100; hero.RequierdXP = 30; hero.DingEffect = ding;
         hero.HeroAbilityList = new List<Ability>(abilities);
-        hero.manaRegenTime = St(50); hero.manaRegenAmount = St(5);
+        hero.manaRegenTime = NewStat(50); hero.manaRegenAmount = NewStat(5);
         hero.Casting_Hands = new[] { Go("HandL", g.transform, -.5f, 1, 0).transform, Go("HandR", g.transform, .5f, 1, 0).transform };
         var sp = Go("SpawnPoint", g.transform, 0, 1, 1).transform;
         g.AddComponent<Target_Ability>().SpawnPoint = sp;
@@ -194,7 +194,7 @@ public static partial class Scenes
         var box = g.AddComponent<BoxCollider>();
         box.size = new Vector3(4, 3, 4); box.center = new Vector3(0, 1.5f, 0);
         var b = g.AddComponent<BaseSpawner>();
-        b.buildingHealth = Hp(g, Health.UnitType.Building, 150, 1, 20, 50, 50, 2.5f);
+        b.buildingHealth = AddHealth(g, Health.UnitType.Building, 150, 1, 20, 50, 50, 2.5f);
         b.RaceHeroName = heroName; b.Hero = hero; b.UnitPrefabs = units;
         b.UpgPrice = 20; b.MaxUpgLvl = 2;
         b.HeroSpawn = Go("HeroSpawn", g.transform, 0, 0, -4).transform;

@@ -153,7 +153,7 @@ public static partial class Scenes
         }
         opts.SetActive(false);
 
-        var locks = new[] { Spr("Locked"), Spr("Open"), Spr("Choosing") };
+        var locks = new[] { BlankSprite("Locked"), BlankSprite("Open"), BlankSprite("Choosing") };
         var slots = new Ability_BtnScript[3];
         for (int k = 0; k < 3; k++)
         {
