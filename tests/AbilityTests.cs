@@ -5,20 +5,20 @@ using Xunit;
 
 public class AbilityTests : GameTest
 {
-    Hero H => One<Hero>(h => h.hasAuthority);
-    Unit HU => H.GetComponent<Unit>();
+    Hero MyHero => One<Hero>(h => h.hasAuthority);
+    Unit MyHeroUnit => MyHero.GetComponent<Unit>();
     AbilityUiController Auc => One<AbilityUiController>(_ => true);
-    T Abi<T>() where T : Ability => (T)H.HeroAbilityList.First(a => a is T);
+    T HeroAbility<T>() where T : Ability => (T)MyHero.HeroAbilityList.First(a => a is T);
     static Health Foe() => All<Health>().First(h => h.TeamH == 2 && h.HealthClass == Health.UnitType.Unit);
     static Health Friend() => All<Health>().First(h => h.TeamH == 1 && h.HealthClass == Health.UnitType.Unit);
     static Health Base1() => All<Health>().First(h => h.TeamH == 1 && h.isBuilding);
     static int Count(string n) => All<Transform>().Count(t => t.name == n + "(Clone)");
-    void Two(string race = null) { StartGame(0, race); Do("remote 2 CmdSpawnMyBase", "wait 5"); }
+    void StartTwoBases(string race = null) { StartGame(0, race); Do("remote 2 CmdSpawnMyBase", "wait 5"); }
     void Buy(int slot, int i) => Do("press Ability_" + slot, "press BuyAbility" + i);
-    void Put(Health u, float ang, float d) { var t = H.transform; u.transform.position = t.position + Quaternion.Euler(0, ang, 0) * t.forward * d; }
-    void Hurt(Health h, int n) => h.RpcTakeDamage(n, H.gameObject);
+    void Put(Health u, float ang, float d) { var t = MyHero.transform; u.transform.position = t.position + Quaternion.Euler(0, ang, 0) * t.forward * d; }
+    void Hurt(Health h, int n) => h.RpcTakeDamage(n, MyHero.gameObject);
 
-    [Fact] // job 20: options open with icons and costs, buying fills and unlocks, pressing again closes
+    [Fact] // options open with icons and costs, buying fills and unlocks, pressing again closes
     public void AbilityBuyOpensFillsAndUnlocks()
     {
         StartGame(5);
@@ -32,56 +32,56 @@ public class AbilityTests : GameTest
         Buy(1, 0);
         Assert.False(a.AbilityOptions.activeSelf);
         Assert.Equal(0, p.Books);
-        Assert.IsType<Ability_Target>(H.SpellOne);
+        Assert.IsType<Ability_Target>(MyHero.SpellOne);
         Assert.Equal("Target", a.Btn_1.thisImage.sprite.name);
         Assert.True(a.Btn_2.Btn.interactable);
         Assert.Equal("Open", a.Btn_2.thisImage.sprite.name);
         p.Books = 2;
         Buy(2, 0); Buy(3, 0);
-        Assert.IsType<Ability_Rain>(H.SpellTwo);
-        Assert.IsType<Ability_Summon>(H.SpellThree);
+        Assert.IsType<Ability_Rain>(MyHero.SpellTwo);
+        Assert.IsType<Ability_Summon>(MyHero.SpellThree);
         Assert.Equal(0, p.Books);
     }
 
-    [Fact] // job 21: firing covers the slot with the mask, which empties over the cooldown
+    [Fact] // firing covers the slot with the mask, which empties over the cooldown
     public void AbilityCastStartsCooldownMask()
     {
         StartGame(5);
         Buy(1, 4);
         Do("press Ability_1");
-        Assert.Equal(80, H.Cur_Mana);
+        Assert.Equal(80, MyHero.Cur_Mana);
         Do("wait 1");
         var m = Auc.Btn_1.DarkMask;
         Assert.True(m.enabled);
         Assert.InRange(m.fillAmount, .6f, .7f);
-        int mana = H.Cur_Mana;
+        int mana = MyHero.Cur_Mana;
         Do("press Ability_1");
-        Assert.Equal(mana, H.Cur_Mana);
+        Assert.Equal(mana, MyHero.Cur_Mana);
         Do("wait 2.1");
         Assert.False(m.enabled);
     }
 
-    [Fact] // job 22: a friend clicked logs and casts nothing; a projectile flies to the clicked enemy and damages it
+    [Fact] // a friend clicked logs and casts nothing; a projectile flies to the clicked enemy and damages it
     public void AbilityTargetProjectileDamagesEnemy()
     {
-        Two();
+        StartTwoBases();
         Buy(1, 0);
         Do("press Ability_1", "mouse 435 335", "click 1");
         Assert.Contains("Can't do spell on FriendlyUnit", Out.ToString());
         Assert.Empty(All<Projectile>());
         Do("mouse 735 535", "click 1");
         Assert.Single(All<Projectile>());
-        Assert.Equal(85, H.Cur_Mana);
+        Assert.Equal(85, MyHero.Cur_Mana);
         Do("wait 3");
         var hit = Assert.Single(All<Health>(), h => h.cur_health < h.max_health);
         Assert.Equal(2, hit.TeamH);
         Assert.Equal(15, hit.cur_health);
     }
 
-    [Fact] // job 23: AoeLight follows the pointer; the rain damages the enemies there
+    [Fact] // AoeLight follows the pointer; the rain damages the enemies there
     public void AbilityRainFollowsPointerAndDamages()
     {
-        Two();
+        StartTwoBases();
         Buy(1, 1);
         var l = Player(1).GetComponent<Click>().AoeLight;
         Do("press Ability_1", "mouse 600 400", "wait 0.1");
@@ -96,10 +96,10 @@ public class AbilityTests : GameTest
         Assert.DoesNotContain(All<Health>(), h => h.TeamH == 1 && h.cur_health < h.max_health);
     }
 
-    [Fact] // job 24: the summoned unit joins the hero's team, drains its life, and infects a foe that rises as a zombie
+    [Fact] // the summoned unit joins the hero's team, drains its life, and infects a foe that rises as a zombie
     public void AbilitySummonDrainsAndRaisesZombie()
     {
-        Two();
+        StartTwoBases();
         Buy(1, 2);
         Do("press Ability_1", "wait 1.1");
         var s = One<Health>(h => h.name == "Summoned(Clone)");
@@ -116,10 +116,10 @@ public class AbilityTests : GameTest
         Assert.Equal(hp - 2, s.cur_health);
     }
 
-    [Fact] // job 25: the swipe damages an enemy it sweeps over and spares a friend
+    [Fact] // the swipe damages an enemy it sweeps over and spares a friend
     public void AbilitySwipeDamagesEnemy()
     {
-        Two();
+        StartTwoBases();
         var e = Foe(); var o = Friend();
         Put(e, 30, 3.5f); Put(o, -30, 3.5f);
         Hurt(o, 20);
@@ -127,10 +127,10 @@ public class AbilityTests : GameTest
         Do("press Ability_1", "wait 0.6");
         Assert.Equal(15, e.cur_health);
         Assert.InRange(o.cur_health, 10, 11);
-        Assert.Equal(85, H.Cur_Mana);
+        Assert.Equal(85, MyHero.Cur_Mana);
     }
 
-    [Fact] // job 26: an Offence buff gives friends in range damage and speed modifiers for its Duration, and a second cast takes back only its own
+    [Fact] // an Offence buff gives friends in range damage and speed modifiers for its Duration, and a second cast takes back only its own
     public void AbilityBuffOffenceForDuration()
     {
         StartGame(5);
@@ -141,96 +141,96 @@ public class AbilityTests : GameTest
         Do("press Ability_1");
         Assert.Equal(7, us.Length);
         Assert.Equal(d.Select(x => x + 3), us.Select(u => u.attackDamage.GetValue()));
-        Assert.Equal(130, HU.attackSpeed.GetValue());
+        Assert.Equal(130, MyHeroUnit.attackSpeed.GetValue());
         Do("wait 2.4");
-        Assert.Equal(130, HU.attackSpeed.GetValue());
+        Assert.Equal(130, MyHeroUnit.attackSpeed.GetValue());
         Do("wait 0.2");
         Assert.Equal(d, us.Select(u => u.attackDamage.GetValue()));
-        Assert.Equal(110, HU.attackSpeed.GetValue());
-        Abi<Ability_Buff>().AttackSpeed_Modifier = 10; // the sword gives as much: the second buff takes back its own modifier, not the sword's
+        Assert.Equal(110, MyHeroUnit.attackSpeed.GetValue());
+        HeroAbility<Ability_Buff>().AttackSpeed_Modifier = 10; // the sword gives as much: the second buff takes back its own modifier, not the sword's
         Do("wait 0.5", "press Ability_1", "wait 2.6");
         Assert.Equal(d, us.Select(u => u.attackDamage.GetValue()));
-        Assert.Equal(110, HU.attackSpeed.GetValue());
+        Assert.Equal(110, MyHeroUnit.attackSpeed.GetValue());
     }
 
-    [Fact] // job 27: rage raises the hero's damage, speed and animation speed for its Duration
+    [Fact] // rage raises the hero's damage, speed and animation speed for its Duration
     public void AbilityRageForDuration()
     {
         StartGame(5);
         Player(1).Books = 2;
         Buy(1, 5);
         Do("press Ability_1");
-        var an = H.GetComponent<Animator>();
-        Assert.Equal(15, HU.attackDamage.GetValue());
-        Assert.Equal(160, HU.attackSpeed.GetValue());
+        var an = MyHero.GetComponent<Animator>();
+        Assert.Equal(15, MyHeroUnit.attackDamage.GetValue());
+        Assert.Equal(160, MyHeroUnit.attackSpeed.GetValue());
         Assert.Equal(2, an.speed);
-        Assert.All(H.Casting_Hands, h => Assert.Equal(1, h.childCount));
+        Assert.All(MyHero.Casting_Hands, h => Assert.Equal(1, h.childCount));
         Do("wait 2.4");
         Assert.Equal(2, an.speed);
         Do("wait 0.2");
-        Assert.Equal(10, HU.attackDamage.GetValue());
-        Assert.Equal(110, HU.attackSpeed.GetValue());
+        Assert.Equal(10, MyHeroUnit.attackDamage.GetValue());
+        Assert.Equal(110, MyHeroUnit.attackSpeed.GetValue());
         Assert.Equal(1, an.speed);
     }
 
-    [Fact] // rule: rage cast while a casting-time spell is under way throws nothing; the spell fires and the rage falls after its Duration
+    [Fact] // rage cast while a casting-time spell is under way throws nothing; the spell fires and the rage falls after its Duration
     public void AbilityRageDuringCastingTime()
     {
         StartGame(5);
         Player(1).Books = 3;
         Buy(1, 2); Buy(2, 4);
         Do("press Ability_1", "wait 0.5", "press Ability_2");
-        Assert.Equal(4, H.Casting_Hands.Sum(h => h.childCount));
-        Assert.Equal(15, HU.attackDamage.GetValue());
+        Assert.Equal(4, MyHero.Casting_Hands.Sum(h => h.childCount));
+        Assert.Equal(15, MyHeroUnit.attackDamage.GetValue());
         Do("wait 0.6");
         Assert.Equal(1, Count("Summoned"));
         Do("wait 2");
-        Assert.Equal(10, HU.attackDamage.GetValue());
-        Assert.Equal(1, H.GetComponent<Animator>().speed);
+        Assert.Equal(10, MyHeroUnit.attackDamage.GetValue());
+        Assert.Equal(1, MyHero.GetComponent<Animator>().speed);
         Assert.DoesNotContain("Exception", Out.ToString());
     }
 
-    [Fact] // job 28: an ability with a casting time in slot 2 shows the hands effect and fires after CastTime
+    [Fact] // an ability with a casting time in slot 2 shows the hands effect and fires after CastTime
     public void AbilityCastingTimeInSlotTwo()
     {
         StartGame(5);
         Player(1).Books = 2;
-        var w = Abi<Ability_Swipe>();
+        var w = HeroAbility<Ability_Swipe>();
         w.hasCastingTime = true; w.CastingTime = 1;
         Buy(1, 0); Buy(2, 2);
-        Assert.Same(w, H.SpellTwo);
+        Assert.Same(w, MyHero.SpellTwo);
         Do("press Ability_2", "wait 0.5");
-        Assert.All(H.Casting_Hands, h => Assert.Equal(1, h.childCount));
+        Assert.All(MyHero.Casting_Hands, h => Assert.Equal(1, h.childCount));
         Assert.Equal(0, Count("Swipe"));
         Do("wait 0.6");
         Assert.Equal(1, Count("Swipe"));
         Do("wait 1");
-        Assert.All(H.Casting_Hands, h => Assert.Equal(0, h.childCount));
+        Assert.All(MyHero.Casting_Hands, h => Assert.Equal(0, h.childCount));
     }
 
-    [Fact] // rule: too few books buys nothing, keeps the options open and the next slot locked
+    [Fact] // too few books buys nothing, keeps the options open and the next slot locked
     public void AbilityBuyWithTooFewBooksBuysNothing()
     {
         StartGame(5);
         var a = Auc;
         Buy(1, 5);
-        Assert.Null(H.SpellOne);
+        Assert.Null(MyHero.SpellOne);
         Assert.Null(a.Btn_1.ability);
         Assert.Equal(1, Player(1).Books);
         Assert.True(a.AbilityOptions.activeSelf);
         Assert.False(a.Btn_2.Btn.interactable);
         Do("press BuyAbility0");
         Buy(2, 0);
-        Assert.Null(H.SpellTwo);
+        Assert.Null(MyHero.SpellTwo);
         Assert.Null(a.Btn_2.ability);
         Assert.False(a.Btn_3.Btn.interactable);
     }
 
-    [Fact] // rule: RainSys strikes Amount times over its duration then is gone; damage hits only others, heal only its team
+    [Fact] // RainSys strikes Amount times over its duration then is gone; damage hits only others, heal only its team
     public void AbilityRainStrikesAndTeamChecks()
     {
-        Two();
-        var r = Abi<Ability_Rain>();
+        StartTwoBases();
+        var r = HeroAbility<Ability_Rain>();
         r.Damage = 5;
         var b = Base1(); var e = Foe();
         var c = b.transform.position + Vector3.left * 2.5f;
@@ -247,10 +247,10 @@ public class AbilityTests : GameTest
         Assert.InRange(eh, 15, 16);
     }
 
-    [Fact] // rule: the Undead hero's target, rain and swipe heal friends only; an enemy target logs and casts nothing
+    [Fact] // the Undead hero's target, rain and swipe heal friends only; an enemy target logs and casts nothing
     public void AbilityUndeadSpellsHealOnlyFriends()
     {
-        Two("Undead");
+        StartTwoBases("Undead");
         Player(1).Books = 3;
         Buy(1, 0); Buy(2, 0); Buy(3, 1);
         var b = Base1(); var e = Foe(); var o = Friend();
@@ -259,7 +259,7 @@ public class AbilityTests : GameTest
         Assert.Same(Player(1).GetComponent<Click>().cursorAimGreen, Cursor.current);
         Assert.Contains("Can't do spell on EnemyUnit", Out.ToString());
         Assert.Empty(All<Projectile>());
-        Assert.Equal(100, H.Cur_Mana);
+        Assert.Equal(100, MyHero.Cur_Mana);
         PointAt(b.transform.position);
         Do("click 1", "wait 3.5");
         Assert.InRange(b.cur_health, 95, 96);
@@ -278,11 +278,11 @@ public class AbilityTests : GameTest
         Assert.InRange(e.cur_health, eh, eh + 1);
     }
 
-    [Fact] // rule: the Undead hero's Healing buff raises its team's regen for Duration, never a building's or an enemy's
+    [Fact] // the Undead hero's Healing buff raises its team's regen for Duration, never a building's or an enemy's
     public void AbilityBuffHealingOnlyOwnTeamNotBuildings()
     {
-        Two("Undead");
-        var e = Foe(); var b = Base1(); var hh = H.GetComponent<Health>();
+        StartTwoBases("Undead");
+        var e = Foe(); var b = Base1(); var hh = MyHero.GetComponent<Health>();
         Put(e, -90, 5);
         Buy(1, 4);
         Do("press Ability_1");
@@ -298,36 +298,36 @@ public class AbilityTests : GameTest
         Assert.Equal(2, hh.healthRegenAmount.GetValue());
     }
 
-    [Fact] // rule: without enough mana nothing fires and no mana is spent
+    [Fact] // without enough mana nothing fires and no mana is spent
     public void AbilityNotEnoughManaFiresNothing()
     {
         StartGame(5);
         Player(1).Books = 4;
         Buy(1, 0); Buy(2, 1); Buy(3, 3);
-        H.UseMana(H.Cur_Mana - 10);
+        MyHero.UseMana(MyHero.Cur_Mana - 10);
         Do("press Ability_1", "press Ability_2", "press Ability_3");
-        Assert.Equal(10, H.Cur_Mana);
+        Assert.Equal(10, MyHero.Cur_Mana);
         Do("wait 1.2");
         Assert.Equal(Click.CursorState.Normal, Player(1).GetComponent<Click>().currentstate);
         Assert.Equal(0, Count("Summoned"));
-        Assert.All(H.Casting_Hands, h => Assert.Equal(0, h.childCount));
-        Assert.Equal(10, HU.attackDamage.GetValue());
+        Assert.All(MyHero.Casting_Hands, h => Assert.Equal(0, h.childCount));
+        Assert.Equal(10, MyHeroUnit.attackDamage.GetValue());
         Assert.DoesNotContain(new[] { Auc.Btn_1, Auc.Btn_2, Auc.Btn_3 }, s => s.DarkMask.enabled);
     }
 
-    [Fact] // rule: a move order or CmdStopCasting during the cast stops the spell
+    [Fact] // a move order or CmdStopCasting during the cast stops the spell
     public void AbilityCastStoppedByMoveOrStop()
     {
         StartGame(5);
         Buy(1, 2);
         Do("mouse 400 260", "click 0", "press Ability_1", "wait 0.5", "mouse 300 200", "click 1", "wait 1");
         Assert.Equal(0, Count("Summoned"));
-        Assert.All(H.Casting_Hands, h => Assert.Equal(0, h.childCount));
-        Assert.Equal(100, H.Cur_Mana);
+        Assert.All(MyHero.Casting_Hands, h => Assert.Equal(0, h.childCount));
+        Assert.Equal(100, MyHero.Cur_Mana);
         Do("wait 2", "press Ability_1", "wait 0.5");
-        HU.CmdStopCasting(false);
+        MyHeroUnit.CmdStopCasting(false);
         Do("wait 1");
         Assert.Equal(0, Count("Summoned"));
-        Assert.Equal(100, H.Cur_Mana);
+        Assert.Equal(100, MyHero.Cur_Mana);
     }
 }

@@ -10,10 +10,10 @@ public class LobbyAndFieldTests : GameTest
     static UI_selection Ui => One<UI_selection>(_ => true);
     static BaseSpawner Base(int team) => One<BaseSpawner>(b => b.Team == team);
     static GameObject[] Units(int team) => All<Unit>().Where(u => !u.isHeroU && u.TeamU == team).Select(u => u.gameObject).ToArray();
-    static Text Txt(string path) => GameObject.Find("Canvas/Lobby/" + path).GetComponent<Text>();
-    static string Cur => Cursor.current.name;
+    static Text LobbyText(string path) => GameObject.Find("Canvas/Lobby/" + path).GetComponent<Text>();
+    static string CursorName => Cursor.current.name;
 
-    // job 1: the menu's StartTheScene builds scene 1 with the network panel shown
+    // the menu's StartTheScene builds scene 1 with the network panel shown
     [Fact]
     public void LobbyAndField_MenuStart()
     {
@@ -22,7 +22,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.Single(All<LobbySimple>());
     }
 
-    // job 2: ExitGame ends the run from scene 0 and from the end screen
+    // ExitGame ends the run from scene 0 and from the end screen
     [Fact]
     public void LobbyAndField_MenuQuit()
     {
@@ -35,7 +35,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.True(Application.quitRequested);
     }
 
-    // job 3: host: server and client, local team 1 in slot 1 with colour, race and working buttons
+    // host: server and client, local team 1 in slot 1 with colour, race and working buttons
     [Fact]
     public void LobbyAndField_Host()
     {
@@ -43,13 +43,13 @@ public class LobbyAndFieldTests : GameTest
         var p = Player(1);
         Assert.True(NetworkServer.active && NetworkClient.active && p.isLocalPlayer);
         Assert.Empty(All<StartNetworkTork>());
-        Assert.Equal("Player  1", Txt("Slot1/Name").text);
-        Assert.Equal(p.RandColor[0], Txt("Slot1/Name").color);
-        Assert.Equal("Knight", Txt("Slot1/Race").text);
+        Assert.Equal("Player  1", LobbyText("Slot1/Name").text);
+        Assert.Equal(p.RandColor[0], LobbyText("Slot1/Name").color);
+        Assert.Equal("Knight", LobbyText("Slot1/Race").text);
         Assert.True(Lobby.UI_rdyBtn[0].interactable && Lobby.UI_btnRace[0].activeSelf);
     }
 
-    // job 4: join: client active, the local player spawns into a lobby slot
+    // join: client active, the local player spawns into a lobby slot
     [Fact]
     public void LobbyAndField_Join()
     {
@@ -60,7 +60,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.True(Lobby.UI_player[0].activeSelf);
     }
 
-    // job 5: dedicated server: no local player; joining players take slots and ready up without error
+    // dedicated server: no local player; joining players take slots and ready up without error
     [Fact]
     public void LobbyAndField_Server()
     {
@@ -70,26 +70,26 @@ public class LobbyAndFieldTests : GameTest
         Assert.Empty(All<ThePlayer>());
         Do("join", "join", "remote 1 CmdChangeBool_ONE true", "remote 2 CmdChangeBool_TWO true", "wait 1.5");
         Assert.False(Player(1).isLocalPlayer);
-        Assert.Equal("Player  2", Txt("Slot2/Name").text);
+        Assert.Equal("Player  2", LobbyText("Slot2/Name").text);
         Assert.True(Lobby.NetManager.One_PlayerReady && Lobby.NetManager.Two_PlayerReady);
         Assert.DoesNotContain("error", Out.ToString());
     }
 
-    // job 6: a second player takes slot 2; on leaving it drops from the player list with its log line
+    // a second player takes slot 2; on leaving it drops from the player list with its log line
     [Fact]
     public void LobbyAndField_JoinLeave()
     {
         Host();
         Do("join", "wait 0.2");
         Assert.True(Lobby.UI_player[1].activeSelf);
-        Assert.Equal("Player  2", Txt("Slot2/Name").text);
+        Assert.Equal("Player  2", LobbyText("Slot2/Name").text);
         Assert.Equal(2, CombatSystem.PlayerList.Count);
         Do("leave 2", "wait 0.1");
         Assert.Single(CombatSystem.PlayerList);
         Assert.Contains("Player 2 has left the game", Out.ToString());
     }
 
-    // job 7: ReadyOne twice: ReadyColor then WaitColor, the flag synced through LobbyNetworkManager
+    // ReadyOne twice: ReadyColor then WaitColor, the flag synced through LobbyNetworkManager
     [Fact]
     public void LobbyAndField_ReadyUp()
     {
@@ -103,7 +103,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.False(l.NetManager.One_PlayerReady || l.ReadyUP[0]);
     }
 
-    // job 8: all ready starts the game once (base at the player, lobby gone); a lone ready player never starts
+    // all ready starts the game once (base at the player, lobby gone); a lone ready player never starts
     [Fact]
     public void LobbyAndField_GameStarts()
     {
@@ -117,7 +117,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.Empty(All<LobbySimple>());
     }
 
-    // job 9: race options toggle; each race sets SpawnBase and the slot's hero name
+    // race options toggle; each race sets SpawnBase and the slot's hero name
     [Fact]
     public void LobbyAndField_PickRace()
     {
@@ -128,22 +128,22 @@ public class LobbyAndFieldTests : GameTest
         Assert.True(Lobby.ChooseRaceOption.activeSelf);
         Do("press _CHangeRace_Orc");
         Assert.Same(p.RaceBases[1], p.SpawnBase);
-        Assert.Equal("Warlord", Txt("Slot1/Race").text);
+        Assert.Equal("Warlord", LobbyText("Slot1/Race").text);
         Do("press _CHangeRace_Undead");
         Assert.Same(p.RaceBases[2], p.SpawnBase);
-        Assert.Equal("Lich", Txt("Slot1/Race").text);
+        Assert.Equal("Lich", LobbyText("Slot1/Race").text);
         Do("press _CHangeRace_Human");
-        Assert.Equal("Knight", Txt("Slot1/Race").text);
+        Assert.Equal("Knight", LobbyText("Slot1/Race").text);
         Do("press _CHangeRace_Randome");
         Assert.Contains(p.SpawnBase, p.RaceBases);
-        Assert.Equal("Randome", Txt("Slot1/Race").text);
+        Assert.Equal("Randome", LobbyText("Slot1/Race").text);
         Do("press _CHangeRace_Orc", "press RaceOptions");
         Assert.False(Lobby.ChooseRaceOption.activeSelf);
         Do("join", "wait 0.2", "remote 2 CmdChangeBool_TWO true", "wait 0.1", "press ReadyOne", "wait 0.1");
         Assert.Equal("Warlord", Base(1).RaceHeroName);
     }
 
-    // job 10: the base spawns the hero at HeroSpawn after 4 s, then MaxNumUnits units; bank texts
+    // the base spawns the hero at HeroSpawn after 4 s, then MaxNumUnits units; bank texts
     [Fact]
     public void LobbyAndField_BaseSpawns()
     {
@@ -157,7 +157,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.Equal("Books: 1", GameObject.Find("Canvas/Books").GetComponent<Text>().text);
     }
 
-    // job 11: click, ctrl-click, double-click, empty click, box (SelectBox rectangle while dragging)
+    // click, ctrl-click, double-click, empty click, box (SelectBox rectangle while dragging)
     [Fact]
     public void LobbyAndField_Select()
     {
@@ -183,22 +183,22 @@ public class LobbyAndFieldTests : GameTest
         Assert.True(s.All(u => u.GetComponent<Unit>().CurrentlySelected));
     }
 
-    // job 13: cursor green over a friend, white over nothing, red over an enemy, aim red with LeftAlt
+    // cursor green over a friend, white over nothing, red over an enemy, aim red with LeftAlt
     [Fact]
     public void LobbyAndField_Cursor()
     {
         StartGame(6);
         Do("remote 2 CmdSpawnMyBase", "mouse 435 335", "wait 0.1");
-        Assert.Equal("cursorGreen", Cur);
+        Assert.Equal("cursorGreen", CursorName);
         Do("mouse 300 200", "wait 0.1");
-        Assert.Equal("cursorWhite", Cur);
+        Assert.Equal("cursorWhite", CursorName);
         Do("mouse 435 335", "click 0", "mouse 700 500", "wait 0.1");
-        Assert.Equal("cursorRed", Cur);
+        Assert.Equal("cursorRed", CursorName);
         Do("hold LeftAlt", "mouse 300 200", "wait 0.1");
-        Assert.Equal("cursorAimRed", Cur);
+        Assert.Equal("cursorAimRed", CursorName);
     }
 
-    // job 14: key U hides the unit health bars, again shows them; a hero that spawns while they are hidden keeps its own
+    // key U hides the unit health bars, again shows them; a hero that spawns while they are hidden keeps its own
     [Fact]
     public void LobbyAndField_HealthBars()
     {
@@ -213,7 +213,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.All(bars, g => Assert.False(g.activeSelf));
     }
 
-    // job 33: the FPS label in scene 1
+    // the FPS label in scene 1
     [Fact]
     public void LobbyAndField_Fps()
     {
@@ -221,7 +221,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.Contains("20.0 ms (50 fps)", GUI.labels);
     }
 
-    // job 34: the test bench's scripts
+    // the test bench's scripts
     [Fact]
     public void LobbyAndField_TestBench()
     {
@@ -251,12 +251,12 @@ public class LobbyAndFieldTests : GameTest
         Do("wait 0.3");
         Assert.NotEqual(a, s2.eulerAngles.y);
         Do("press SetGreen");
-        Assert.Equal("cursorGreen", Cur);
+        Assert.Equal("cursorGreen", CursorName);
         Do("press SetRed");
-        Assert.Equal("cursorRed", Cur);
+        Assert.Equal("cursorRed", CursorName);
     }
 
-    // rule: CheckIfReady needs every shown player ready; un-ready blocks; another player's hook path starts it
+    // CheckIfReady needs every shown player ready; un-ready blocks; another player's hook path starts it
     [Fact]
     public void LobbyAndField_ReadinessCount()
     {
@@ -271,7 +271,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.NotNull(Base(1));
     }
 
-    // rule: Stat sums base and modifiers; RemoveModifier drops one equal modifier; 0 is ignored
+    // Stat sums base and modifiers; RemoveModifier drops one equal modifier; 0 is ignored
     [Fact]
     public void LobbyAndField_Stat()
     {
@@ -289,7 +289,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.Equal(4, s.GetValue());
     }
 
-    // rule: production fills area after area up to MaxNumUnits, columns spaceSide and rows spaceFront apart, none where TestColi is occupied
+    // production fills area after area up to MaxNumUnits, columns spaceSide and rows spaceFront apart, none where TestColi is occupied
     [Fact]
     public void LobbyAndField_Production()
     {
@@ -304,7 +304,7 @@ public class LobbyAndFieldTests : GameTest
         Assert.Equal(new[] { (-6.5f, 3.5f), (3.5f, 3.5f), (3.5f, 5f), (5f, 5f), (6.5f, 3.5f), (6.5f, 5f) }, at);
     }
 
-    // rule: an out-of-range race index keeps the current SpawnBase
+    // an out-of-range race index keeps the current SpawnBase
     [Fact]
     public void LobbyAndField_RaceIndex()
     {
