@@ -253,9 +253,7 @@ public class Health : NetworkBehaviour
             {
                 damage_bar.fillAmount = Mathf.Lerp(d, val, smoothTime);
 
-                float test = damage_bar.fillAmount - health_bar.fillAmount;
-
-                if (test < 0.001)
+                if (damage_bar.fillAmount - health_bar.fillAmount < 0.001)
                 {
                     damage_bar.fillAmount = health_bar.fillAmount;
                     canDamp = false;

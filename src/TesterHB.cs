@@ -58,9 +58,7 @@ public class TesterHB : MonoBehaviour
             // Closes a smoothTime share of the gap each frame: fill 1, val 0.6 and smoothTime 0.1
             // give 0.96.
             damage_bar.fillAmount = Mathf.Lerp(tem, val, smoothTime);
-            float i = damage_bar.fillAmount;
-            float f = i - health_bar.fillAmount;
-            if (f < 0.001f)
+            if (damage_bar.fillAmount - health_bar.fillAmount < 0.001f)
             {
                 damage_bar.fillAmount = health_bar.fillAmount;
                 canDamp = false;

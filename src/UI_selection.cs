@@ -175,9 +175,7 @@ public class UI_selection : MonoBehaviour
                 // Each frame closes a smoothTime share of the gap; within 0.001 the bar snaps to
                 // the health fill and the delay is rearmed.
                 UiHero_DamageB.fillAmount = Mathf.Lerp(tem, val, smoothTime);
-                float i = UiHero_DamageB.fillAmount;
-                float f = i - UiHero_HealthB.fillAmount;
-                if (f < 0.001f)
+                if (UiHero_DamageB.fillAmount - UiHero_HealthB.fillAmount < 0.001f)
                 {
                     UiHero_DamageB.fillAmount = UiHero_HealthB.fillAmount;
                     canDamp = false;
