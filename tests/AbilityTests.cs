@@ -243,8 +243,7 @@ public class AbilityTests : GameTest
         Assert.Equal(150, b.cur_health);
         Do("wait 2");
         Assert.Empty(All<RainSys>());
-        int eh = e.cur_health;
-        Assert.InRange(eh, 15, 16);
+        Assert.InRange(e.cur_health, 15, 16);
     }
 
     [Fact] // the Undead hero's target, rain and swipe heal friends only; an enemy target logs and casts nothing
