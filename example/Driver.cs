@@ -13,38 +13,38 @@ public static class Driver
 {
     static readonly CultureInfo Invariant = CultureInfo.InvariantCulture;
 
-    public static void Line(string line, TextWriter o)
+    public static void Line(string line, TextWriter output)
     {
-        var a = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
-        if (a.Length == 0 || a[0].StartsWith("#")) return;
+        var words = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+        if (words.Length == 0 || words[0].StartsWith("#")) return;
         try
         {
-            switch (a[0])
+            switch (words[0])
             {
-                case "wait": EngineLoop.Run(ParseFloat(a[1])); break;
-                case "key": Key(a[1], true); EngineLoop.Step(); Key(a[1], false); EngineLoop.Step(); break;
-                case "hold": Key(a[1], true); break;
-                case "release": Key(a[1], false); break;
-                case "mouse": Input.SetMousePosition(new Vector3(ParseFloat(a[1]), ParseFloat(a[2]), 0)); break;
-                case "down": Input.SetMouseButton(int.Parse(a[1]), true); break;
-                case "up": Input.SetMouseButton(int.Parse(a[1]), false); break;
+                case "wait": EngineLoop.Run(ParseFloat(words[1])); break;
+                case "key": Key(words[1], true); EngineLoop.Step(); Key(words[1], false); EngineLoop.Step(); break;
+                case "hold": Key(words[1], true); break;
+                case "release": Key(words[1], false); break;
+                case "mouse": Input.SetMousePosition(new Vector3(ParseFloat(words[1]), ParseFloat(words[2]), 0)); break;
+                case "down": Input.SetMouseButton(int.Parse(words[1]), true); break;
+                case "up": Input.SetMouseButton(int.Parse(words[1]), false); break;
                 case "click":
-                    Input.SetMouseButton(int.Parse(a[1]), true); EngineLoop.Step();
-                    Input.SetMouseButton(int.Parse(a[1]), false); EngineLoop.Step(); break;
-                case "press": Press(a[1], o); break;
-                case "scene": SceneManager.LoadScene(int.Parse(a[1])); break;
-                case "join": NetworkServer.ConnectClient(); EngineLoop.Step(); o.WriteLine("joined: player " + NetworkServer.connections.Count); break;
-                case "remote": Remote(a, o); break;
-                case "leave": NetworkServer.Disconnect(NetworkServer.connections[int.Parse(a[1]) - 1]); break;
-                case "show": Show(o); break;
+                    Input.SetMouseButton(int.Parse(words[1]), true); EngineLoop.Step();
+                    Input.SetMouseButton(int.Parse(words[1]), false); EngineLoop.Step(); break;
+                case "press": Press(words[1], output); break;
+                case "scene": SceneManager.LoadScene(int.Parse(words[1])); break;
+                case "join": NetworkServer.ConnectClient(); EngineLoop.Step(); output.WriteLine("joined: player " + NetworkServer.connections.Count); break;
+                case "remote": Remote(words, output); break;
+                case "leave": NetworkServer.Disconnect(NetworkServer.connections[int.Parse(words[1]) - 1]); break;
+                case "show": Show(output); break;
                 case "quit": Application.Quit(); break;
-                default: o.WriteLine("unknown line: " + line); break;
+                default: output.WriteLine("unknown line: " + line); break;
             }
         }
         catch (Exception e)
         {
             if (e is TargetInvocationException && e.InnerException != null) e = e.InnerException;
-            o.WriteLine("error in '" + line + "': " + e.GetType().Name + ": " + e.Message);
+            output.WriteLine("error in '" + line + "': " + e.GetType().Name + ": " + e.Message);
         }
     }
 
@@ -52,7 +52,7 @@ public static class Driver
 
     static void Key(string k, bool down) => Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), k, true), down);
 
-    static void Press(string name, TextWriter o)
+    static void Press(string name, TextWriter output)
     {
         foreach (var b in Object.FindObjectsOfType<Button>())
             if (b.gameObject.name == name && b.interactable && b.gameObject.activeInHierarchy)
@@ -60,43 +60,43 @@ public static class Driver
                 b.onClick.Invoke();
                 return;
             }
-        o.WriteLine("no button " + name);
+        output.WriteLine("no button " + name);
     }
 
-    static void Remote(string[] a, TextWriter o)
+    static void Remote(string[] words, TextWriter output)
     {
-        var c = NetworkServer.connections[int.Parse(a[1]) - 1];
-        if (!c.isConnected || c.playerObject == null) { o.WriteLine("no player " + a[1]); return; }
+        var c = NetworkServer.connections[int.Parse(words[1]) - 1];
+        if (!c.isConnected || c.playerObject == null) { output.WriteLine("no player " + words[1]); return; }
         foreach (var nb in c.playerObject.GetComponents<NetworkBehaviour>())
         {
-            var m = nb.GetType().GetMethod(a[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            var m = nb.GetType().GetMethod(words[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (m == null) continue;
             var ps = m.GetParameters();
             var args = new object[ps.Length];
             for (int i = 0; i < ps.Length; i++)
-                args[i] = Convert.ChangeType(a[3 + i], ps[i].ParameterType, Invariant);
-            NetworkServer.RunCommand(c, a[2], args);
+                args[i] = Convert.ChangeType(words[3 + i], ps[i].ParameterType, Invariant);
+            NetworkServer.RunCommand(c, words[2], args);
             return;
         }
-        o.WriteLine("no command " + a[2]);
+        output.WriteLine("no command " + words[2]);
     }
 
-    static void Show(TextWriter o)
+    static void Show(TextWriter output)
     {
-        o.WriteLine("cursor " + (Cursor.current != null ? Cursor.current.name : "none"));
-        foreach (var l in GUI.labels) o.WriteLine("label " + l);
+        output.WriteLine("cursor " + (Cursor.current != null ? Cursor.current.name : "none"));
+        foreach (var l in GUI.labels) output.WriteLine("label " + l);
         foreach (var t in Object.FindObjectsOfType<Text>())
-            if (t.enabled && t.gameObject.activeInHierarchy) o.WriteLine("text " + Path(t.transform) + " \"" + t.text + "\" " + FormatColor(t.color));
+            if (t.enabled && t.gameObject.activeInHierarchy) output.WriteLine("text " + Path(t.transform) + " \"" + t.text + "\" " + FormatColor(t.color));
         foreach (var i in Object.FindObjectsOfType<Image>())
             if (i.enabled && i.gameObject.activeInHierarchy)
-                o.WriteLine("image " + Path(i.transform) + " " + FormatNumber(i.fillAmount) + " " + FormatColor(i.color) + (i.sprite != null ? " " + i.sprite.name : ""));
+                output.WriteLine("image " + Path(i.transform) + " " + FormatNumber(i.fillAmount) + " " + FormatColor(i.color) + (i.sprite != null ? " " + i.sprite.name : ""));
         var cam = Camera.main;
         foreach (var c in Object.FindObjectsOfType<Collider>())
         {
             if (!c.enabled || !c.gameObject.activeInHierarchy) continue;
             var p = cam != null ? cam.WorldToScreenPoint(c.transform.position) : c.transform.position;
             var h = c.GetComponent<Health>();
-            o.WriteLine("collider " + Path(c.transform) + " " + p.x.ToString("0", Invariant) + "," + p.y.ToString("0", Invariant)
+            output.WriteLine("collider " + Path(c.transform) + " " + p.x.ToString("0", Invariant) + "," + p.y.ToString("0", Invariant)
                 + (h != null ? " team " + h.TeamH + " hp " + h.cur_health + "/" + h.max_health : ""));
         }
     }
